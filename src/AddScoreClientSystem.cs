@@ -38,3 +38,9 @@ public partial class AddScoreClientSystem : SystemBase
         ecbSingleton.Dispose();
     }
 }
+
+public struct AddPlayerScore : IRpcCommand
+{
+    public int PlayerNumber;
+    public int ScoreToAdd;
+}

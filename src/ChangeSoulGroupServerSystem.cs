@@ -70,3 +70,8 @@ public partial class ChangeSoulGroupServerSystem : SystemBase
         ecb.Dispose();
     }
 }
+
+public struct ChangeSoulGroup : IComponentData
+{
+    public Entity SoulGroupToMoveTo;
+}

@@ -79,9 +79,37 @@ public partial class DepositSoulsServerSystem : SystemBase
                 });
                 _ECB.AddComponent<SendRpcCommandRequest>(rpcEntity);
             }
+            _ECB.RemoveComponent<DepositSouls>(_entity);
         }
         
         _ECB.Playback(EntityManager);
         _ECB.Dispose();
     }
 }        
+
+[BurstCompile]
+internal struct PlayerDepositTriggerJob : ITriggerEventsJob
+{
+    public NativeHashMap<Entity, Entity> PlayerSoulGroups;
+    public Entity DepositHitbox;
+    public EntityCommandBuffer Ecb;
+
+    public void Execute(TriggerEvent triggerEvent)
+    {
+        // Only a player touching the deposit zone counts; its soul group is marked for deposit.
+        Entity other;
+        if (triggerEvent.EntityA == DepositHitbox)
+            other = triggerEvent.EntityB;
+        else if (triggerEvent.EntityB == DepositHitbox)
+            other = triggerEvent.EntityA;
+        else
+            return;
+
+        if (PlayerSoulGroups.TryGetValue(other, out Entity soulGroup))
+            Ecb.AddComponent<DepositSouls>(soulGroup);
+    }
+}
+
+public struct DepositSouls : IComponentData
+{
+}

@@ -128,3 +128,35 @@ internal struct EruptionRockCollisionJob : ICollisionEventsJob
             Ecb.AddComponent(collisionEvent.EntityB, new EruptionRockImpact { Position = MeteorPositions[collisionEvent.EntityB] });
     }
 }
+
+public struct EruptionRockImpact : IComponentData
+{
+    public float3 Position;
+}
+
+public struct EruptionRockData : IComponentData
+{
+    public float3 ImpactPoint;
+    public float RotationSpeedRadians;
+    public float MovementSpeed;
+    public float ImpactRadius;
+    public float3 KnockbackStrength;
+}
+
+public struct Knockback : IComponentData
+{
+    public float3 KnockbackValue;
+}
+
+public struct SpawnVFXRequest : IRpcCommand
+{
+    public RRVFX Effect;
+    public float3 Location;
+    public quaternion Rotation;
+}
+
+public enum RRVFX
+{
+    Fire,
+    ScytheSlash
+}

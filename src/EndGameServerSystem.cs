@@ -37,3 +37,16 @@ public partial class EndGameServerSystem : SystemBase
         }
     }
 }
+
+public struct EndGameTime : IComponentData
+{
+    public double TimeToEndGameAt;
+}
+
+public struct EndGameRPC : IRpcCommand
+{
+    public int Player1Score;
+    public int Player2Score;
+    public int Player3Score;
+    public int Player4Score;
+}

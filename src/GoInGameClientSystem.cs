@@ -43,3 +43,13 @@ internal partial struct GoInGameClientSystem : ISystem
     commandBuffer.Dispose();
   }
 }
+
+public struct GoInGameRequestRPC : IRpcCommand
+{
+  public PlayerAbility PlayerAbility;
+}
+
+public struct PlayerDataFromLobby : IComponentData
+{
+  public PlayerAbility PlayerAbility;
+}

@@ -126,3 +126,10 @@ public partial class GoInGameServerSystem : SystemBase
         joiningClients.Dispose();
     }
 }
+
+public struct PlayerSetupRequired : IComponentData
+{
+    public int PlayerNumber;
+    public PlayerAbility PlayerAbility;
+    public Color PlayerColor;
+}

@@ -8,10 +8,19 @@ public class MainMenuTabs : MonoBehaviour
   // Start is called once before the first execution of Update after the MonoBehaviour is created
   public void Start()
   {
+    foreach (TabElement tab in _tabs)
+    {
+      tab.RaiseTabSelected += OnTabSelected;
+    }
+    OnTabSelected(_tabs[0]);
   }
 
   public void OnDestroy()
   {
+    foreach (TabElement tab in _tabs)
+    {
+      tab.RaiseTabSelected -= OnTabSelected;
+    }
   }
 
   /// <summary>
@@ -19,5 +28,9 @@ public class MainMenuTabs : MonoBehaviour
   /// </summary>
   public void OnTabSelected(TabElement tab)
   {
+    foreach (TabElement other in _tabs)
+    {
+      other.TabGameObject.SetActive(other == tab);
+    }
   }
 }

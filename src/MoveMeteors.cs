@@ -203,3 +203,9 @@ public class MoveMeteors : SystemBase
         }
     }
 }
+
+public struct MeteorData : IComponentData
+{
+    public Unity.Mathematics.float3 MovementDirection;
+    public float MovementSpeed;
+}

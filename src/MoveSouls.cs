@@ -69,3 +69,37 @@ public partial class MoveSouls : SystemBase
         soulPositions.Dispose();
     }
 }
+
+[BurstCompile]
+public partial struct MoveSoulJob : IJobEntity
+{
+    // Share of the gap to the group closed each step.
+    private const float FollowFraction = 0f;
+    // Souls of one group closer than this push each other apart, harder the closer they are.
+    private const float SeparationDistance = 1f;
+    private const float SeparationStrength = 0.1f;
+
+    [ReadOnly] public BufferLookup<SoulBufferElement> SoulBufferLookup;
+    [ReadOnly] public NativeHashMap<Entity, float3> GroupPositions;
+    [ReadOnly] public NativeHashMap<Entity, float3> SoulPositions;
+
+    public void Execute(Entity entity, in SoulGroupMember soulGroupMember, ref LocalTransform transform)
+    {
+        var group = soulGroupMember.MyGroup;
+        if (!GroupPositions.TryGetValue(group, out float3 groupPosition)) return;
+
+        float3 position = transform.Position;
+        float3 step = (groupPosition - position) * FollowFraction;
+
+        foreach (var other in SoulBufferLookup[group])
+        {
+            if (other.Soul == entity || !SoulPositions.TryGetValue(other.Soul, out float3 otherPosition)) continue;
+            float3 away = position - otherPosition;
+            float distance = math.length(away);
+            if (distance < SeparationDistance)
+                step += math.normalizesafe(away) * (SeparationDistance - distance) * SeparationStrength;
+        }
+
+        transform.Position = position + step;
+    }
+}

@@ -54,6 +54,7 @@ public partial class OrphanSoulsServerSystem : SystemBase
             SystemAPI.Query<RefRO<OrphanSouls>>()
             .WithEntityAccess())
         {
+            ecb.RemoveComponent<OrphanSouls>(orphanRequestEntity);
             if (orphanSouls.ValueRO.Amount > 0)
             {
                 // Get orphan position
@@ -100,4 +101,10 @@ public partial class OrphanSoulsServerSystem : SystemBase
         ecb.Playback(EntityManager);
         ecb.Dispose();
     }
+}
+
+public struct OrphanSouls : IComponentData
+{
+    public int Amount;
+    public float3 Position;
 }

@@ -54,3 +54,15 @@ public partial class PlayAnnouncementSystem : SystemBase
         ecbSingleton.Dispose();
     }
 }
+
+public struct PlayAnnouncementAt : IComponentData
+{
+    public FixedString64Bytes AnnouncementToPlay;
+    public double TimeToPlayAt;
+}
+
+public struct PlayAnnouncementAtRPC : IRpcCommand
+{
+    public FixedString64Bytes AnnouncementToPlay;
+    public double TimeToPlayAt;
+}

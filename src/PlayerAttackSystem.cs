@@ -96,3 +96,30 @@ partial struct PlayerAttackSystem : ISystem
         ecb.Dispose();
     }
 }
+
+public struct PlayerInput : IInputComponentData
+{
+    public float2 ClientInput;
+    public bool IsJumping;
+    public bool IsUsingAbility;
+    public double LastUsedAbilityAt;
+    public double LastAttackedAt;
+    public bool IsAttacking;
+    public float3 ClientPlayerRotationEuler;
+    public quaternion ClientCameraRotation;
+    public float3 ClientCameraRotationEuler;
+}
+
+public struct OrphanSoulsRequestRPC : IRpcCommand
+{
+    public int GroupID;
+    public int Amount;
+    public float3 Position;
+}
+
+public struct ApplyKnockbackToPlayerRequestRPC : IRpcCommand
+{
+    public int PlayerGhostID;
+    public float3 KnockbackDirection;
+    public float Strength;
+}

@@ -44,3 +44,8 @@ public partial class SetSoulColorSystem : SystemBase
         }
     }
 }
+
+public struct SoulColorChanged : IComponentData
+{
+    public double WasChangedAt;
+}

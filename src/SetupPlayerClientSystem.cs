@@ -14,10 +14,21 @@ public partial class SetupPlayerClientSystem : SystemBase
 
     protected override void OnUpdate()
     {
+        var ecb = new EntityCommandBuffer(Allocator.Temp);
         foreach (var (playerSetupRequired, playerSoulGroup, entity) in
                  SystemAPI.Query<RefRO<PlayerSetupRequired>, RefRO<PlayerSoulGroup>>()
                      .WithEntityAccess())
         {
+            ecb.AddComponent(entity, new PlayerData
+            {
+                PlayerNumber = playerSetupRequired.ValueRO.PlayerNumber,
+                MyAbility = playerSetupRequired.ValueRO.PlayerAbility,
+                MyColour = playerSetupRequired.ValueRO.PlayerColor
+            });
+            // Removed so the player is set up once; later snapshots do not add it back.
+            ecb.RemoveComponent<PlayerSetupRequired>(entity);
         }
+        ecb.Playback(EntityManager);
+        ecb.Dispose();
     }
 }

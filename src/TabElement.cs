@@ -9,6 +9,12 @@ public class TabElement : MonoBehaviour
 {
   [SerializeField]
   private GameObject _tabGameObject;
+  public GameObject TabGameObject => _tabGameObject;
   public TabDelegate RaiseTabSelected;
   public delegate void TabDelegate(TabElement tab);
+
+  private void Awake()
+  {
+    GetComponent<Button>().onClick.AddListener(() => RaiseTabSelected?.Invoke(this));
+  }
 }

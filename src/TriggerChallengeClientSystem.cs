@@ -46,3 +46,13 @@ public partial class TriggerChallengeClientSystem : SystemBase
         entityCommandBuffer.Dispose();
     }
 }
+
+public struct StartChallengeRequestRPC : IRpcCommand
+{
+    public ChallengeType ChallengeType;
+}
+
+public enum ChallengeType
+{
+    ParkourCourse
+}

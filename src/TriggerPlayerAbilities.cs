@@ -109,3 +109,25 @@ public partial class TriggerPlayerAbilities : SystemBase
         ecb.AddComponent<SendRpcCommandRequest>(spawnGhostProjectileCommandRequest);
     }
 }
+
+public struct PlayerData : IComponentData
+{
+    public int PlayerNumber;
+    public PlayerAbility MyAbility;
+    public UnityEngine.Color MyColour;
+}
+
+public enum PlayerAbility
+{
+    SixShooter,
+    PoisonVial
+}
+
+public struct SpawnGhostProjectileCommandRequest : IRpcCommand
+{
+    public PlayerAbility Ability;
+    public float3 VelocityLinear;
+    public float3 VelocityAngular;
+    public float3 Position;
+    public float Scale;
+}

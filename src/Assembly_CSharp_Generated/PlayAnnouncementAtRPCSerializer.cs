@@ -1,0 +1,17 @@
+using Unity.Burst;
+using Unity.Entities;
+using Unity.NetCode;
+
+namespace Assembly_CSharp_Generated
+{
+    internal struct Assembly_CSharp_Generated_PlayAnnouncementAtRPCSerializer : IComponentData
+    {
+    }
+
+    [UpdateInGroup(typeof(RpcCommandRequestSystemGroup))]
+    [CreateAfter(typeof(RpcSystem))]
+    [BurstCompile]
+    internal struct Assembly_CSharp_Generated_PlayAnnouncementAtRPCRpcCommandRequestSystem : ISystem
+    {
+    }
+}

@@ -1,0 +1,10 @@
+using Unity.Entities;
+using UnityEngine;
+
+public class DisasterAuthoring : MonoBehaviour
+{
+}
+
+public struct DisasterData : IComponentData
+{
+}

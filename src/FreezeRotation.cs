@@ -1,0 +1,7 @@
+using Unity.Burst;
+using Unity.Entities;
+
+[BurstCompile]
+public partial struct FreezeRotation : ISystem
+{
+}

@@ -1,0 +1,10 @@
+using Unity.Entities;
+using UnityEngine;
+
+public class GroundAuthoring : MonoBehaviour
+{
+}
+
+public struct GroundTag : IComponentData
+{
+}

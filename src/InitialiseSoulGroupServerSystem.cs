@@ -1,0 +1,8 @@
+using Unity.Burst;
+using Unity.Entities;
+
+[BurstCompile]
+[WorldSystemFilter(WorldSystemFilterFlags.ServerSimulation)]
+public partial class InitialiseSoulGroupServerSystem : SystemBase
+{
+}

@@ -1,0 +1,5 @@
+using Unity.Entities;
+
+public struct MeteorImpact : IComponentData
+{
+}

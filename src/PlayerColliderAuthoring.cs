@@ -1,0 +1,10 @@
+using Unity.Entities;
+using UnityEngine;
+
+public class PlayerColliderAuthoring : MonoBehaviour
+{
+}
+
+public struct PlayerCollider : IComponentData
+{
+}

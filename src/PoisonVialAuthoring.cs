@@ -1,0 +1,10 @@
+using Unity.Entities;
+using UnityEngine;
+
+public class PoisonVialAuthoring : MonoBehaviour
+{
+}
+
+public struct PoisonVialTag : IComponentData
+{
+}

@@ -1,0 +1,6 @@
+using Unity.Entities;
+
+[WorldSystemFilter(WorldSystemFilterFlags.ClientSimulation)]
+public partial struct PresentationGameObjectSpawnSystem : ISystem
+{
+}

@@ -1,0 +1,10 @@
+using Unity.Entities;
+using UnityEngine;
+
+public class SoulDepositAuthoring : MonoBehaviour
+{
+}
+
+public struct SoulDepositTag : IComponentData
+{
+}

@@ -1,0 +1,10 @@
+using Unity.Entities;
+using UnityEngine;
+
+public class SpawnSoulGroupAuthoring : MonoBehaviour
+{
+}
+
+public struct SoulGroupInitialise : IComponentData
+{
+}

@@ -1,0 +1,5 @@
+using Unity.NetCode;
+
+public struct SpawnSoulsRequestRPC : IRpcCommand
+{
+}

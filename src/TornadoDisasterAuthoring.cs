@@ -1,0 +1,10 @@
+using Unity.Entities;
+using UnityEngine;
+
+public class TornadoDisasterAuthoring : MonoBehaviour
+{
+}
+
+public struct TornadoDisasterData : IComponentData
+{
+}

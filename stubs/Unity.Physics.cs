@@ -1,0 +1,517 @@
+// Plain stand-in for the engine's physics package (Unity.Physics, with .Systems): velocities, gravity,
+// sphere, box and capsule colliders, a step that moves bodies, lands falling ones on static colliders
+// and reports collision and trigger events, and ray and overlap queries over the current colliders.
+using System;
+using System.Collections.Generic;
+using Unity.Collections;
+using Unity.Entities;
+using Unity.Jobs;
+using Unity.Mathematics;
+using Unity.Transforms;
+using static Unity.Mathematics.math;
+
+namespace Unity.Physics
+{
+    public struct PhysicsVelocity : IComponentData
+    {
+        public float3 Linear;
+        public float3 Angular;
+    }
+
+    public struct PhysicsStep : IComponentData
+    {
+        public float3 Gravity;
+
+        public static PhysicsStep Default => new PhysicsStep { Gravity = new float3(0f, -9.81f, 0f) };
+    }
+
+    public struct PhysicsGravityFactor : IComponentData
+    {
+        public float Value;
+    }
+
+    public struct CollisionFilter
+    {
+        public uint BelongsTo;
+        public uint CollidesWith;
+
+        public static CollisionFilter Default => new CollisionFilter { BelongsTo = ~0u, CollidesWith = ~0u };
+
+        internal static bool Accepts(CollisionFilter a, CollisionFilter b) => (a.CollidesWith & b.BelongsTo) != 0 && (b.CollidesWith & a.BelongsTo) != 0;
+    }
+
+    /// <summary>One sphere, box or capsule in the entity's space; sizes scale with LocalTransform.Scale.</summary>
+    public struct PhysicsCollider : IComponentData
+    {
+        internal bool IsBox;
+        internal float3 Vertex0;
+        internal float3 Vertex1;
+        internal float3 HalfExtents;
+        internal float Radius;
+        internal CollisionFilter Filter;
+        internal bool IsTrigger;
+
+        public static PhysicsCollider CreateSphere(float radius, CollisionFilter filter, bool isTrigger = false, float3 center = default) =>
+            new PhysicsCollider { Vertex0 = center, Vertex1 = center, Radius = radius, Filter = filter, IsTrigger = isTrigger };
+
+        public static PhysicsCollider CreateBox(float3 size, CollisionFilter filter, bool isTrigger = false, float3 center = default) =>
+            new PhysicsCollider { IsBox = true, Vertex0 = center, Vertex1 = center, HalfExtents = size * 0.5f, Filter = filter, IsTrigger = isTrigger };
+
+        public static PhysicsCollider CreateCapsule(float3 vertex0, float3 vertex1, float radius, CollisionFilter filter, bool isTrigger = false) =>
+            new PhysicsCollider { Vertex0 = vertex0, Vertex1 = vertex1, Radius = radius, Filter = filter, IsTrigger = isTrigger };
+    }
+
+    public struct CollisionEvent
+    {
+        public Entity EntityA;
+        public Entity EntityB;
+    }
+
+    public struct TriggerEvent
+    {
+        public Entity EntityA;
+        public Entity EntityB;
+    }
+
+    public interface ICollisionEventsJob
+    {
+        void Execute(CollisionEvent collisionEvent);
+    }
+
+    public interface ITriggerEventsJob
+    {
+        void Execute(TriggerEvent triggerEvent);
+    }
+
+    /// <summary>Runs the job at once over the collision events of the world's latest step.</summary>
+    public static class ICollisionEventsJobExtensions
+    {
+        public static JobHandle Schedule<T>(this T job, SimulationSingleton simulation, JobHandle inputDeps) where T : struct, ICollisionEventsJob
+        {
+            foreach (var each in PhysicsWorlds.Get(simulation.Key).Collisions.ToArray())
+                job.Execute(each);
+            return inputDeps;
+        }
+    }
+
+    /// <summary>Runs the job at once over the trigger events of the world's latest step.</summary>
+    public static class ITriggerEventsJobExtensions
+    {
+        public static JobHandle Schedule<T>(this T job, SimulationSingleton simulation, JobHandle inputDeps) where T : struct, ITriggerEventsJob
+        {
+            foreach (var each in PhysicsWorlds.Get(simulation.Key).Triggers.ToArray())
+                job.Execute(each);
+            return inputDeps;
+        }
+    }
+
+    public struct SimulationSingleton : IComponentData
+    {
+        internal int Key;
+    }
+
+    public enum QueryInteraction
+    {
+        Default,
+        IgnoreTriggers,
+    }
+
+    public struct Ray
+    {
+        public float3 Origin;
+        public float3 Direction;
+    }
+
+    public struct RaycastInput
+    {
+        public float3 Start;
+        public float3 End;
+        public CollisionFilter Filter;
+    }
+
+    public struct RaycastHit
+    {
+        public Entity Entity;
+        public float3 Position;
+        public float3 SurfaceNormal;
+        public float Fraction;
+    }
+
+    public struct DistanceHit
+    {
+        public Entity Entity;
+        public float3 Position;
+        public float Distance;
+    }
+
+    /// <summary>Queries over the colliders its world holds when they are called.</summary>
+    public struct PhysicsWorldSingleton : IComponentData
+    {
+        internal int Key;
+
+        public bool CastRay(RaycastInput input, out RaycastHit hit) => PhysicsWorlds.CastRay(Key, input, out hit);
+
+        public bool OverlapSphere(float3 position, float radius, ref NativeList<DistanceHit> hits, CollisionFilter filter, QueryInteraction queryInteraction = QueryInteraction.Default) =>
+            PhysicsWorlds.Overlap(Key, new Shape { A = position, B = position, Radius = radius }, ref hits, filter, queryInteraction);
+
+        public bool OverlapCapsule(float3 point1, float3 point2, float radius, ref NativeList<DistanceHit> hits, CollisionFilter filter, QueryInteraction queryInteraction = QueryInteraction.Default) =>
+            PhysicsWorlds.Overlap(Key, new Shape { A = point1, B = point2, Radius = radius }, ref hits, filter, queryInteraction);
+
+        public bool OverlapBox(float3 center, quaternion orientation, float3 halfExtents, ref NativeList<DistanceHit> hits, CollisionFilter filter, QueryInteraction queryInteraction = QueryInteraction.Default) =>
+            PhysicsWorlds.Overlap(Key, new Shape { IsBox = true, A = center, B = center, Half = halfExtents, Rotation = orientation }, ref hits, filter, queryInteraction);
+    }
+
+    // A collider in world space: a box (centre A, Rotation, Half) or the points within Radius of the
+    // segment A-B (a sphere when A == B).
+    internal struct Shape
+    {
+        public Entity Entity;
+        public bool IsBox, IsTrigger, Dynamic;
+        public float3 A, B, Half;
+        public float Radius;
+        public quaternion Rotation;
+        public CollisionFilter Filter;
+
+        public Shape Moved(float3 by)
+        {
+            var moved = this;
+            moved.A += by;
+            moved.B += by;
+            return moved;
+        }
+    }
+
+    internal sealed class PhysicsWorldData
+    {
+        public EntityManager Manager;
+        public List<CollisionEvent> Collisions = new List<CollisionEvent>();
+        public List<TriggerEvent> Triggers = new List<TriggerEvent>();
+    }
+
+    // The physics of each world, found by the key its singletons hold.
+    internal static class PhysicsWorlds
+    {
+        private static readonly Dictionary<int, PhysicsWorldData> _worlds = new Dictionary<int, PhysicsWorldData>();
+        private static int _lastKey;
+
+        public static int Register(EntityManager manager)
+        {
+            lock (_worlds)
+            {
+                _worlds[++_lastKey] = new PhysicsWorldData { Manager = manager };
+                return _lastKey;
+            }
+        }
+
+        public static void Remove(int key)
+        {
+            lock (_worlds)
+                _worlds.Remove(key);
+        }
+
+        public static PhysicsWorldData Get(int key)
+        {
+            lock (_worlds)
+                return _worlds.TryGetValue(key, out var data) ? data : throw new InvalidOperationException("This physics world no longer exists");
+        }
+
+        private static List<Entity> Matching(EntityManager manager, params Type[] types) => new EntityQuery(manager, types, null, null).Snapshot();
+
+        private static List<Shape> Shapes(EntityManager manager)
+        {
+            var shapes = new List<Shape>();
+            foreach (var entity in Matching(manager, typeof(PhysicsCollider)))
+            {
+                var collider = manager.GetComponentData<PhysicsCollider>(entity);
+                var transform = manager.HasComponent<LocalTransform>(entity)
+                    ? manager.GetComponentData<LocalTransform>(entity)
+                    : new LocalTransform { Scale = 1f, Rotation = quaternion.identity };
+                shapes.Add(new Shape
+                {
+                    Entity = entity,
+                    IsBox = collider.IsBox,
+                    IsTrigger = collider.IsTrigger,
+                    Dynamic = manager.HasComponent<PhysicsVelocity>(entity),
+                    A = transform.Position + mul(transform.Rotation, collider.Vertex0 * transform.Scale),
+                    B = transform.Position + mul(transform.Rotation, collider.Vertex1 * transform.Scale),
+                    Half = collider.HalfExtents * transform.Scale,
+                    Radius = collider.Radius * transform.Scale,
+                    Rotation = transform.Rotation,
+                    Filter = collider.Filter,
+                });
+            }
+            return shapes;
+        }
+
+        // Integrates gravity and velocity, records the events of the touching pairs that involve a
+        // moving body, then lifts each falling body onto the static solids it sank into.
+        public static void Step(int key, float deltaTime)
+        {
+            var data = Get(key);
+            var manager = data.Manager;
+            var steps = Matching(manager, typeof(PhysicsStep));
+            float3 gravity = (steps.Count == 1 ? manager.GetComponentData<PhysicsStep>(steps[0]) : PhysicsStep.Default).Gravity;
+            foreach (var entity in Matching(manager, typeof(PhysicsVelocity), typeof(LocalTransform)))
+            {
+                var velocity = manager.GetComponentData<PhysicsVelocity>(entity);
+                if (manager.HasComponent<PhysicsGravityFactor>(entity))
+                    velocity.Linear += gravity * (manager.GetComponentData<PhysicsGravityFactor>(entity).Value * deltaTime);
+                manager.SetComponentData(entity, velocity);
+                var transform = manager.GetComponentData<LocalTransform>(entity);
+                transform.Position += velocity.Linear * deltaTime;
+                manager.SetComponentData(entity, transform);
+            }
+
+            var shapes = Shapes(manager);
+            data.Collisions = new List<CollisionEvent>();
+            data.Triggers = new List<TriggerEvent>();
+            for (int i = 0; i < shapes.Count; i++)
+                for (int j = i + 1; j < shapes.Count; j++)
+                {
+                    Shape a = shapes[i], b = shapes[j];
+                    if (!(a.Dynamic || b.Dynamic) || !CollisionFilter.Accepts(a.Filter, b.Filter) || Geometry.Gap(a, b, out _) > Geometry.Touch)
+                        continue;
+                    if (a.IsTrigger || b.IsTrigger)
+                        data.Triggers.Add(new TriggerEvent { EntityA = a.Entity, EntityB = b.Entity });
+                    else
+                        data.Collisions.Add(new CollisionEvent { EntityA = a.Entity, EntityB = b.Entity });
+                }
+
+            float3 up = lengthsq(gravity) > 0f ? -normalize(gravity) : new float3(0f, 1f, 0f);
+            foreach (var body in shapes)
+            {
+                if (!body.Dynamic || body.IsTrigger || !manager.HasComponent<PhysicsGravityFactor>(body.Entity) || !manager.HasComponent<LocalTransform>(body.Entity))
+                    continue;
+                var moved = body;
+                foreach (var ground in shapes)
+                {
+                    if (ground.Dynamic || ground.IsTrigger || !CollisionFilter.Accepts(body.Filter, ground.Filter) || Geometry.Gap(moved, ground, out _) >= 0f)
+                        continue;
+                    // Bisects for the smallest lift along up that leaves the body touching the ground.
+                    float low = 0f, high = Geometry.Support(ground, up) + Geometry.Support(moved, -up) + 0.01f;
+                    for (int step = 0; step < 40; step++)
+                    {
+                        float middle = (low + high) * 0.5f;
+                        if (Geometry.Gap(moved.Moved(up * middle), ground, out _) < 0f)
+                            low = middle;
+                        else
+                            high = middle;
+                    }
+                    moved = moved.Moved(up * high);
+                    var transform = manager.GetComponentData<LocalTransform>(body.Entity);
+                    transform.Position += up * high;
+                    manager.SetComponentData(body.Entity, transform);
+                    var velocity = manager.GetComponentData<PhysicsVelocity>(body.Entity);
+                    velocity.Linear += up * max(0f, -dot(velocity.Linear, up));
+                    manager.SetComponentData(body.Entity, velocity);
+                }
+            }
+        }
+
+        // Distance: from the query's core (centre, segment or box) to the collider, 0 when inside.
+        public static bool Overlap(int key, Shape query, ref NativeList<DistanceHit> hits, CollisionFilter filter, QueryInteraction interaction)
+        {
+            int before = hits.Length;
+            foreach (var shape in Shapes(Get(key).Manager))
+            {
+                if (!CollisionFilter.Accepts(filter, shape.Filter) || (shape.IsTrigger && interaction == QueryInteraction.IgnoreTriggers))
+                    continue;
+                float gap = Geometry.Gap(query, shape, out var position);
+                if (gap <= Geometry.Touch)
+                    hits.Add(new DistanceHit { Entity = shape.Entity, Position = position, Distance = max(0f, gap + query.Radius) });
+            }
+            return hits.Length > before;
+        }
+
+        public static bool CastRay(int key, RaycastInput input, out RaycastHit hit)
+        {
+            hit = new RaycastHit { Fraction = 2f };
+            float3 delta = input.End - input.Start;
+            foreach (var shape in Shapes(Get(key).Manager))
+                if (CollisionFilter.Accepts(input.Filter, shape.Filter) && Geometry.Ray(shape, input.Start, delta, out float fraction, out float3 normal) && fraction < hit.Fraction)
+                    hit = new RaycastHit { Entity = shape.Entity, Position = input.Start + delta * fraction, SurfaceNormal = normal, Fraction = fraction };
+            if (hit.Entity == Entity.Null)
+                hit = default;
+            return hit.Entity != Entity.Null;
+        }
+    }
+
+    internal static class Geometry
+    {
+        public const float Touch = 1e-4f;
+
+        private static float At(float3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
+        private static float3 Axis(int i) => new float3(i == 0 ? 1f : 0f, i == 1 ? 1f : 0f, i == 2 ? 1f : 0f);
+        private static float3 Clamp(float3 v, float3 h) => new float3(clamp(v.x, -h.x, h.x), clamp(v.y, -h.y, h.y), clamp(v.z, -h.z, h.z));
+        private static float3 ToBox(Shape box, float3 point) => mul(conjugate(box.Rotation), point - box.A);
+        private static float3 FromBox(Shape box, float3 local) => box.A + mul(box.Rotation, local);
+        private static float Reach(Shape s) => s.IsBox ? length(s.Half) : distance(s.A, s.B) * 0.5f + s.Radius;
+
+        // The farthest extent of the shape along direction.
+        public static float Support(Shape s, float3 direction)
+        {
+            if (!s.IsBox)
+                return max(dot(s.A, direction), dot(s.B, direction)) + s.Radius * length(direction);
+            float extent = dot(s.A, direction);
+            for (int i = 0; i < 3; i++)
+                extent += At(s.Half, i) * abs(dot(mul(s.Rotation, Axis(i)), direction));
+            return extent;
+        }
+
+        // The separation of two shapes, negative when they overlap (for two boxes, the widest
+        // separating-axis gap), and the point of other nearest to query.
+        public static float Gap(Shape query, Shape other, out float3 position)
+        {
+            position = (other.A + other.B) * 0.5f;
+            float far = distance((query.A + query.B) * 0.5f, position) - Reach(query) - Reach(other);
+            return far > Touch ? far : Core(query, other, out position);
+        }
+
+        private static float Core(Shape query, Shape other, out float3 position)
+        {
+            if (query.IsBox && other.IsBox)
+            {
+                position = FromBox(other, Clamp(ToBox(other, query.A), other.Half));
+                return BoxBox(query, other);
+            }
+            float3 onQuery, onOther;
+            if (!query.IsBox && !other.IsBox)
+                Segments(query.A, query.B, other.A, other.B, out onQuery, out onOther);
+            else if (other.IsBox)
+                SegmentBox(query, other, out onQuery, out onOther);
+            else
+                SegmentBox(other, query, out onOther, out onQuery);
+            position = onOther + normalizesafe(onQuery - onOther) * other.Radius;
+            return distance(onQuery, onOther) - query.Radius - other.Radius;
+        }
+
+        // The closest points of the segments p1-q1 and p2-q2 (either may be a point).
+        private static void Segments(float3 p1, float3 q1, float3 p2, float3 q2, out float3 c1, out float3 c2)
+        {
+            float3 d1 = q1 - p1, d2 = q2 - p2, r = p1 - p2;
+            float a = dot(d1, d1), e = dot(d2, d2), f = dot(d2, r), s = 0f, t = 0f;
+            if (a > 1e-12f && e <= 1e-12f)
+                s = clamp(-dot(d1, r) / a, 0f, 1f);
+            else if (a <= 1e-12f && e > 1e-12f)
+                t = clamp(f / e, 0f, 1f);
+            else if (a > 1e-12f)
+            {
+                float b = dot(d1, d2), c = dot(d1, r), denominator = a * e - b * b;
+                s = denominator > 1e-9f * a * e ? clamp((b * f - c * e) / denominator, 0f, 1f) : 0f;
+                t = (b * s + f) / e;
+                if (t < 0f || t > 1f)
+                {
+                    t = clamp(t, 0f, 1f);
+                    s = clamp((t * b - c) / a, 0f, 1f);
+                }
+            }
+            c1 = p1 + d1 * s;
+            c2 = p2 + d2 * t;
+        }
+
+        // The closest points of a segment and a box: the distance is convex along the segment, so a
+        // ternary search finds its minimum.
+        private static void SegmentBox(Shape segment, Shape box, out float3 onSegment, out float3 onBox)
+        {
+            float3 start = ToBox(box, segment.A), delta = ToBox(box, segment.B) - start;
+            float Gap2(float t) => lengthsq(start + delta * t - Clamp(start + delta * t, box.Half));
+            float low = 0f, high = 1f;
+            for (int i = 0; i < 64 && lengthsq(delta) > 0f; i++)
+            {
+                float m1 = low + (high - low) / 3f, m2 = high - (high - low) / 3f;
+                if (Gap2(m1) < Gap2(m2))
+                    high = m2;
+                else
+                    low = m1;
+            }
+            float3 point = start + delta * ((low + high) * 0.5f);
+            onSegment = FromBox(box, point);
+            onBox = FromBox(box, Clamp(point, box.Half));
+        }
+
+        private static float BoxBox(Shape x, Shape y)
+        {
+            var axes = new float3[15];
+            for (int i = 0; i < 3; i++)
+            {
+                axes[i] = mul(x.Rotation, Axis(i));
+                axes[3 + i] = mul(y.Rotation, Axis(i));
+            }
+            for (int i = 0; i < 9; i++)
+                axes[6 + i] = cross(axes[i / 3], axes[3 + i % 3]);
+            float gap = float.MinValue;
+            foreach (var axis in axes)
+                if (lengthsq(axis) > 1e-10f)
+                {
+                    var unit = normalize(axis);
+                    gap = max(gap, abs(dot(y.A - x.A, unit)) - (Support(x, unit) - dot(x.A, unit)) - (Support(y, unit) - dot(y.A, unit)));
+                }
+            return gap;
+        }
+
+        // Where start + delta * [0, 1] enters the shape: the distance is convex along the ray, so the
+        // entry is bisected before its nearest approach. A ray that starts inside does not hit.
+        public static bool Ray(Shape s, float3 start, float3 delta, out float fraction, out float3 normal)
+        {
+            float Distance(float t) => Core(new Shape { A = start + delta * t, B = start + delta * t }, s, out _);
+            float low = 0f, high = 1f;
+            for (int i = 0; i < 64; i++)
+            {
+                float m1 = low + (high - low) / 3f, m2 = high - (high - low) / 3f;
+                if (Distance(m1) <= Distance(m2))
+                    high = m2;
+                else
+                    low = m1;
+            }
+            fraction = (low + high) * 0.5f;
+            normal = default;
+            if (Distance(0f) <= 0f || Distance(fraction) > Touch)
+                return false;
+            for (low = 0f, high = fraction; high - low > 1e-7f;)
+                if (Distance((low + high) * 0.5f) > 0f)
+                    low = (low + high) * 0.5f;
+                else
+                    high = (low + high) * 0.5f;
+            fraction = high;
+            float3 hit = start + delta * high, local = ToBox(s, hit);
+            int face = 0;
+            for (int i = 1; i < 3; i++)
+                face = abs(At(local, i)) - At(s.Half, i) > abs(At(local, face)) - At(s.Half, face) ? i : face;
+            Segments(hit, hit, s.A, s.B, out _, out var onAxis);
+            normal = s.IsBox ? mul(s.Rotation, Axis(face) * (At(local, face) < 0f ? -1f : 1f)) : normalize(hit - onAxis);
+            return true;
+        }
+    }
+}
+
+namespace Unity.Physics.Systems
+{
+    using Unity.Entities;
+
+    [UpdateInGroup(typeof(FixedStepSimulationSystemGroup), OrderLast = true)]
+    public class PhysicsSystemGroup : ComponentSystemGroup { }
+
+    [UpdateInGroup(typeof(FixedStepSimulationSystemGroup), OrderLast = true)]
+    [UpdateAfter(typeof(PhysicsSystemGroup))]
+    public class AfterPhysicsSystemGroup : ComponentSystemGroup { }
+
+    /// <summary>Makes the world's physics singletons and steps the world once per update.</summary>
+    [UpdateInGroup(typeof(PhysicsSystemGroup))]
+    internal class PhysicsStepSystem : SystemBase
+    {
+        private int _key;
+
+        protected override void OnCreate()
+        {
+            _key = PhysicsWorlds.Register(EntityManager);
+            var singletons = EntityManager.CreateEntity();
+            EntityManager.SetName(singletons, "PhysicsSingletons");
+            EntityManager.AddComponentData(singletons, new SimulationSingleton { Key = _key });
+            EntityManager.AddComponentData(singletons, new PhysicsWorldSingleton { Key = _key });
+        }
+
+        protected override void OnUpdate() => PhysicsWorlds.Step(_key, SystemAPI.Time.DeltaTime);
+
+        protected override void OnDestroy() => PhysicsWorlds.Remove(_key);
+    }
+}
