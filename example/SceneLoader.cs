@@ -15,7 +15,7 @@ public static class SceneLoader
 {
     private const int PlayerGhostType = 1, SoulGroupGhostType = 2, SoulGhostType = 3, PoisonVialGhostType = 4;
 
-    // Collision layers: players bit 1, ground bit 2, deposit zone bit 3, souls bit 4.
+    // Collision filter bits: players 1 (layer 0), ground 2 (layer 1), deposit zone 4, souls 8.
     private const uint PlayerLayer = 1u, GroundLayer = 2u, DepositLayer = 4u, SoulLayer = 8u;
 
     public static void Load(World world)

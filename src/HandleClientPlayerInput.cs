@@ -17,6 +17,7 @@ public partial struct HandleClientPlayerInput : ISystem
 
     public void OnUpdate(ref SystemState state)
     {
+        // No main camera yet: no input to read.
         Camera camera = Camera.main;
         if (camera == null) return;
 
@@ -27,7 +28,8 @@ public partial struct HandleClientPlayerInput : ISystem
         foreach (var playerInput in SystemAPI.Query<RefRW<PlayerInput>>().WithAll<GhostOwnerIsLocal>())
         {
             playerInput.ValueRW.ClientInput = new float2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
-            playerInput.ValueRW.IsJumping = Input.GetButton("Jump");
+            // A press, not a hold: MovePlayers jumps whenever this is set within the grounded grace ticks.
+            playerInput.ValueRW.IsJumping = Input.GetButtonDown("Jump");
             playerInput.ValueRW.ClientCameraRotation = cameraRotation;
             playerInput.ValueRW.ClientCameraRotationEuler = cameraEuler;
             // The player faces where the camera looks, turned about the vertical only.

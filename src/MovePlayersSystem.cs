@@ -35,6 +35,7 @@ public partial struct MovePlayers : ISystem
             if (playerInput.ValueRO.IsJumping && SystemAPI.GetComponent<IsPlayerGrounded>(entity).lastGrounded > 0)
                 linear.y = JumpStrength;
 
+            // The knockback is used up here; from the next tick the input sets the horizontal speed again.
             velocity.ValueRW.Linear = linear + knockback.ValueRO.KnockbackValue;
             knockback.ValueRW.KnockbackValue = float3.zero;
 

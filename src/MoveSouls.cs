@@ -74,7 +74,7 @@ public partial class MoveSouls : SystemBase
 public partial struct MoveSoulJob : IJobEntity
 {
     // Share of the gap to the group closed each step.
-    private const float FollowFraction = 0f;
+    private const float FollowFraction = 0.05f;
     // Souls of one group closer than this push each other apart, harder the closer they are.
     private const float SeparationDistance = 1f;
     private const float SeparationStrength = 0.1f;

@@ -398,10 +398,7 @@ namespace Unity.NetCode
                 Ghosts[ghost.ghostId] = entity;
                 ids[entity] = ghost.ghostId;
             }
-            var replicated = new HashSet<Type> { typeof(LocalTransform), typeof(GhostInstance), typeof(GhostOwner) };
-            var velocity = typeof(NetPeer).Assembly.GetType("Unity.Physics.PhysicsVelocity");
-            if (velocity != null)
-                replicated.Add(velocity);
+            var replicated = new HashSet<Type> { typeof(LocalTransform), typeof(Physics.PhysicsVelocity), typeof(GhostInstance), typeof(GhostOwner) };
             var collection = Manager.CreateEntityQuery(typeof(GhostComponentSerializerCollectionData));
             if (!collection.IsEmpty)
                 replicated.UnionWith(collection.GetSingleton<GhostComponentSerializerCollectionData>().Serializers.Select(s => s.ComponentType.Type));

@@ -4,21 +4,11 @@ namespace Unity.Networking.Transport
 {
     public struct NetworkEndpoint
     {
-        private readonly bool _loopback;
+        public ushort Port { get; private set; }
 
-        public ushort Port { get; }
+        public static NetworkEndpoint AnyIpv4 => default;
+        public static NetworkEndpoint LoopbackIpv4 => default;
 
-        private NetworkEndpoint(bool loopback, ushort port)
-        {
-            _loopback = loopback;
-            Port = port;
-        }
-
-        public static NetworkEndpoint AnyIpv4 => new NetworkEndpoint(false, 0);
-        public static NetworkEndpoint LoopbackIpv4 => new NetworkEndpoint(true, 0);
-
-        public NetworkEndpoint WithPort(ushort port) => new NetworkEndpoint(_loopback, port);
-
-        public override string ToString() => (_loopback ? "127.0.0.1:" : "0.0.0.0:") + Port;
+        public NetworkEndpoint WithPort(ushort port) => new NetworkEndpoint { Port = port };
     }
 }

@@ -1,6 +1,5 @@
-// Plain stand-in for the engine's physics package (Unity.Physics, with .Systems): velocities, gravity,
-// sphere, box and capsule colliders, a step that moves bodies, lands falling ones on static colliders
-// and reports collision and trigger events, and ray and overlap queries over the current colliders.
+// Plain stand-in for the engine's physics package (Unity.Physics, with .Systems): sphere, box and capsule
+// colliders, a step that moves and lands bodies and reports their contacts, and ray and overlap queries.
 using System;
 using System.Collections.Generic;
 using Unity.Collections;
@@ -12,11 +11,7 @@ using static Unity.Mathematics.math;
 
 namespace Unity.Physics
 {
-    public struct PhysicsVelocity : IComponentData
-    {
-        public float3 Linear;
-        public float3 Angular;
-    }
+    public struct PhysicsVelocity : IComponentData { public float3 Linear, Angular; }
 
     public struct PhysicsStep : IComponentData
     {
@@ -25,115 +20,77 @@ namespace Unity.Physics
         public static PhysicsStep Default => new PhysicsStep { Gravity = new float3(0f, -9.81f, 0f) };
     }
 
-    public struct PhysicsGravityFactor : IComponentData
-    {
-        public float Value;
-    }
+    public struct PhysicsGravityFactor : IComponentData { public float Value; }
 
     public struct CollisionFilter
     {
-        public uint BelongsTo;
-        public uint CollidesWith;
+        public uint BelongsTo, CollidesWith;
 
         public static CollisionFilter Default => new CollisionFilter { BelongsTo = ~0u, CollidesWith = ~0u };
 
         internal static bool Accepts(CollisionFilter a, CollisionFilter b) => (a.CollidesWith & b.BelongsTo) != 0 && (b.CollidesWith & a.BelongsTo) != 0;
     }
 
-    /// <summary>One sphere, box or capsule in the entity's space; sizes scale with LocalTransform.Scale.</summary>
+    // One sphere, box or capsule in the entity's space: it moves, turns and scales with its LocalTransform.
     public struct PhysicsCollider : IComponentData
     {
-        internal bool IsBox;
-        internal float3 Vertex0;
-        internal float3 Vertex1;
-        internal float3 HalfExtents;
-        internal float Radius;
-        internal CollisionFilter Filter;
-        internal bool IsTrigger;
+        internal Shape Local;
 
         public static PhysicsCollider CreateSphere(float radius, CollisionFilter filter, bool isTrigger = false, float3 center = default) =>
-            new PhysicsCollider { Vertex0 = center, Vertex1 = center, Radius = radius, Filter = filter, IsTrigger = isTrigger };
+            new PhysicsCollider { Local = new Shape { A = center, B = center, Radius = radius, Filter = filter, IsTrigger = isTrigger } };
 
         public static PhysicsCollider CreateBox(float3 size, CollisionFilter filter, bool isTrigger = false, float3 center = default) =>
-            new PhysicsCollider { IsBox = true, Vertex0 = center, Vertex1 = center, HalfExtents = size * 0.5f, Filter = filter, IsTrigger = isTrigger };
+            new PhysicsCollider { Local = new Shape { IsBox = true, A = center, B = center, Half = size * 0.5f, Filter = filter, IsTrigger = isTrigger } };
 
         public static PhysicsCollider CreateCapsule(float3 vertex0, float3 vertex1, float radius, CollisionFilter filter, bool isTrigger = false) =>
-            new PhysicsCollider { Vertex0 = vertex0, Vertex1 = vertex1, Radius = radius, Filter = filter, IsTrigger = isTrigger };
+            new PhysicsCollider { Local = new Shape { A = vertex0, B = vertex1, Radius = radius, Filter = filter, IsTrigger = isTrigger } };
     }
 
-    public struct CollisionEvent
-    {
-        public Entity EntityA;
-        public Entity EntityB;
-    }
+    public struct CollisionEvent { public Entity EntityA, EntityB; }
 
-    public struct TriggerEvent
-    {
-        public Entity EntityA;
-        public Entity EntityB;
-    }
+    public struct TriggerEvent { public Entity EntityA, EntityB; }
 
-    public interface ICollisionEventsJob
-    {
-        void Execute(CollisionEvent collisionEvent);
-    }
+    public interface ICollisionEventsJob { void Execute(CollisionEvent collisionEvent); }
 
-    public interface ITriggerEventsJob
-    {
-        void Execute(TriggerEvent triggerEvent);
-    }
+    public interface ITriggerEventsJob { void Execute(TriggerEvent triggerEvent); }
 
-    /// <summary>Runs the job at once over the collision events of the world's latest step.</summary>
+    // Each Schedule runs the job at once over the events of the world's latest step.
     public static class ICollisionEventsJobExtensions
     {
         public static JobHandle Schedule<T>(this T job, SimulationSingleton simulation, JobHandle inputDeps) where T : struct, ICollisionEventsJob
         {
-            foreach (var each in PhysicsWorlds.Get(simulation.Key).Collisions.ToArray())
+            foreach (var each in PhysicsWorlds.Get(simulation.Key).Collisions)
                 job.Execute(each);
             return inputDeps;
         }
     }
 
-    /// <summary>Runs the job at once over the trigger events of the world's latest step.</summary>
     public static class ITriggerEventsJobExtensions
     {
         public static JobHandle Schedule<T>(this T job, SimulationSingleton simulation, JobHandle inputDeps) where T : struct, ITriggerEventsJob
         {
-            foreach (var each in PhysicsWorlds.Get(simulation.Key).Triggers.ToArray())
+            foreach (var each in PhysicsWorlds.Get(simulation.Key).Triggers)
                 job.Execute(each);
             return inputDeps;
         }
     }
 
-    public struct SimulationSingleton : IComponentData
-    {
-        internal int Key;
-    }
+    public struct SimulationSingleton : IComponentData { internal int Key; }
 
-    public enum QueryInteraction
-    {
-        Default,
-        IgnoreTriggers,
-    }
+    public enum QueryInteraction { Default, IgnoreTriggers }
 
-    public struct Ray
-    {
-        public float3 Origin;
-        public float3 Direction;
-    }
+    public struct Ray { public float3 Origin, Direction; }
 
     public struct RaycastInput
     {
-        public float3 Start;
-        public float3 End;
+        public float3 Start, End;
         public CollisionFilter Filter;
     }
 
     public struct RaycastHit
     {
         public Entity Entity;
-        public float3 Position;
-        public float3 SurfaceNormal;
+        public float3 Position, SurfaceNormal;
         public float Fraction;
     }
 
@@ -144,7 +101,7 @@ namespace Unity.Physics
         public float Distance;
     }
 
-    /// <summary>Queries over the colliders its world holds when they are called.</summary>
+    // Queries over the colliders that its world holds when they are called.
     public struct PhysicsWorldSingleton : IComponentData
     {
         internal int Key;
@@ -181,39 +138,23 @@ namespace Unity.Physics
         }
     }
 
-    internal sealed class PhysicsWorldData
-    {
-        public EntityManager Manager;
-        public List<CollisionEvent> Collisions = new List<CollisionEvent>();
-        public List<TriggerEvent> Triggers = new List<TriggerEvent>();
-    }
-
-    // The physics of each world, found by the key its singletons hold.
+    // The physics of each world, found by the key that its singletons hold.
     internal static class PhysicsWorlds
     {
-        private static readonly Dictionary<int, PhysicsWorldData> _worlds = new Dictionary<int, PhysicsWorldData>();
+        private static readonly Dictionary<int, (EntityManager Manager, CollisionEvent[] Collisions, TriggerEvent[] Triggers)> _worlds =
+            new Dictionary<int, (EntityManager, CollisionEvent[], TriggerEvent[])>();
         private static int _lastKey;
 
         public static int Register(EntityManager manager)
         {
-            lock (_worlds)
-            {
-                _worlds[++_lastKey] = new PhysicsWorldData { Manager = manager };
-                return _lastKey;
-            }
+            _worlds[++_lastKey] = (manager, Array.Empty<CollisionEvent>(), Array.Empty<TriggerEvent>());
+            return _lastKey;
         }
 
-        public static void Remove(int key)
-        {
-            lock (_worlds)
-                _worlds.Remove(key);
-        }
+        public static void Remove(int key) => _worlds.Remove(key);
 
-        public static PhysicsWorldData Get(int key)
-        {
-            lock (_worlds)
-                return _worlds.TryGetValue(key, out var data) ? data : throw new InvalidOperationException("This physics world no longer exists");
-        }
+        public static (EntityManager Manager, CollisionEvent[] Collisions, TriggerEvent[] Triggers) Get(int key) =>
+            _worlds.TryGetValue(key, out var world) ? world : throw new InvalidOperationException("This physics world is gone");
 
         private static List<Entity> Matching(EntityManager manager, params Type[] types) => new EntityQuery(manager, types, null, null).Snapshot();
 
@@ -222,49 +163,38 @@ namespace Unity.Physics
             var shapes = new List<Shape>();
             foreach (var entity in Matching(manager, typeof(PhysicsCollider)))
             {
-                var collider = manager.GetComponentData<PhysicsCollider>(entity);
-                var transform = manager.HasComponent<LocalTransform>(entity)
-                    ? manager.GetComponentData<LocalTransform>(entity)
-                    : new LocalTransform { Scale = 1f, Rotation = quaternion.identity };
-                shapes.Add(new Shape
-                {
-                    Entity = entity,
-                    IsBox = collider.IsBox,
-                    IsTrigger = collider.IsTrigger,
-                    Dynamic = manager.HasComponent<PhysicsVelocity>(entity),
-                    A = transform.Position + mul(transform.Rotation, collider.Vertex0 * transform.Scale),
-                    B = transform.Position + mul(transform.Rotation, collider.Vertex1 * transform.Scale),
-                    Half = collider.HalfExtents * transform.Scale,
-                    Radius = collider.Radius * transform.Scale,
-                    Rotation = transform.Rotation,
-                    Filter = collider.Filter,
-                });
+                var shape = manager.GetComponentData<PhysicsCollider>(entity).Local;
+                var t = manager.HasComponent<LocalTransform>(entity) ? manager.GetComponentData<LocalTransform>(entity) : new LocalTransform { Scale = 1f, Rotation = quaternion.identity };
+                shape.Entity = entity;
+                shape.Dynamic = manager.HasComponent<PhysicsVelocity>(entity);
+                shape.A = t.Position + mul(t.Rotation, shape.A * t.Scale);
+                shape.B = t.Position + mul(t.Rotation, shape.B * t.Scale);
+                shape.Half *= t.Scale;
+                shape.Radius *= t.Scale;
+                shape.Rotation = t.Rotation;
+                shapes.Add(shape);
             }
             return shapes;
         }
 
         // Integrates gravity and velocity, records the events of the touching pairs that involve a
-        // moving body, then lifts each falling body onto the static solids it sank into.
+        // moving body, then lifts each falling body onto the static solids that it sank into.
         public static void Step(int key, float deltaTime)
         {
-            var data = Get(key);
-            var manager = data.Manager;
+            var manager = Get(key).Manager;
             var steps = Matching(manager, typeof(PhysicsStep));
             float3 gravity = (steps.Count == 1 ? manager.GetComponentData<PhysicsStep>(steps[0]) : PhysicsStep.Default).Gravity;
             foreach (var entity in Matching(manager, typeof(PhysicsVelocity), typeof(LocalTransform)))
             {
-                var velocity = manager.GetComponentData<PhysicsVelocity>(entity);
+                ref var velocity = ref Ref<PhysicsVelocity>(manager, entity);
                 if (manager.HasComponent<PhysicsGravityFactor>(entity))
-                    velocity.Linear += gravity * (manager.GetComponentData<PhysicsGravityFactor>(entity).Value * deltaTime);
-                manager.SetComponentData(entity, velocity);
-                var transform = manager.GetComponentData<LocalTransform>(entity);
-                transform.Position += velocity.Linear * deltaTime;
-                manager.SetComponentData(entity, transform);
+                    velocity.Linear += gravity * (Ref<PhysicsGravityFactor>(manager, entity).Value * deltaTime);
+                Ref<LocalTransform>(manager, entity).Position += velocity.Linear * deltaTime;
             }
 
             var shapes = Shapes(manager);
-            data.Collisions = new List<CollisionEvent>();
-            data.Triggers = new List<TriggerEvent>();
+            var collisions = new List<CollisionEvent>();
+            var triggers = new List<TriggerEvent>();
             for (int i = 0; i < shapes.Count; i++)
                 for (int j = i + 1; j < shapes.Count; j++)
                 {
@@ -272,10 +202,11 @@ namespace Unity.Physics
                     if (!(a.Dynamic || b.Dynamic) || !CollisionFilter.Accepts(a.Filter, b.Filter) || Geometry.Gap(a, b, out _) > Geometry.Touch)
                         continue;
                     if (a.IsTrigger || b.IsTrigger)
-                        data.Triggers.Add(new TriggerEvent { EntityA = a.Entity, EntityB = b.Entity });
+                        triggers.Add(new TriggerEvent { EntityA = a.Entity, EntityB = b.Entity });
                     else
-                        data.Collisions.Add(new CollisionEvent { EntityA = a.Entity, EntityB = b.Entity });
+                        collisions.Add(new CollisionEvent { EntityA = a.Entity, EntityB = b.Entity });
                 }
+            _worlds[key] = (manager, collisions.ToArray(), triggers.ToArray());
 
             float3 up = lengthsq(gravity) > 0f ? -normalize(gravity) : new float3(0f, 1f, 0f);
             foreach (var body in shapes)
@@ -290,23 +221,19 @@ namespace Unity.Physics
                     // Bisects for the smallest lift along up that leaves the body touching the ground.
                     float low = 0f, high = Geometry.Support(ground, up) + Geometry.Support(moved, -up) + 0.01f;
                     for (int step = 0; step < 40; step++)
-                    {
-                        float middle = (low + high) * 0.5f;
-                        if (Geometry.Gap(moved.Moved(up * middle), ground, out _) < 0f)
-                            low = middle;
+                        if (Geometry.Gap(moved.Moved(up * ((low + high) * 0.5f)), ground, out _) < 0f)
+                            low = (low + high) * 0.5f;
                         else
-                            high = middle;
-                    }
+                            high = (low + high) * 0.5f;
                     moved = moved.Moved(up * high);
-                    var transform = manager.GetComponentData<LocalTransform>(body.Entity);
-                    transform.Position += up * high;
-                    manager.SetComponentData(body.Entity, transform);
-                    var velocity = manager.GetComponentData<PhysicsVelocity>(body.Entity);
+                    Ref<LocalTransform>(manager, body.Entity).Position += up * high;
+                    ref var velocity = ref Ref<PhysicsVelocity>(manager, body.Entity);
                     velocity.Linear += up * max(0f, -dot(velocity.Linear, up));
-                    manager.SetComponentData(body.Entity, velocity);
                 }
             }
         }
+
+        private static unsafe ref T Ref<T>(EntityManager manager, Entity entity) where T : unmanaged => ref *(T*)manager.Pointer(entity, typeof(T));
 
         // Distance: from the query's core (centre, segment or box) to the collider, 0 when inside.
         public static bool Overlap(int key, Shape query, ref NativeList<DistanceHit> hits, CollisionFilter filter, QueryInteraction interaction)
@@ -345,7 +272,18 @@ namespace Unity.Physics
         private static float3 Clamp(float3 v, float3 h) => new float3(clamp(v.x, -h.x, h.x), clamp(v.y, -h.y, h.y), clamp(v.z, -h.z, h.z));
         private static float3 ToBox(Shape box, float3 point) => mul(conjugate(box.Rotation), point - box.A);
         private static float3 FromBox(Shape box, float3 local) => box.A + mul(box.Rotation, local);
-        private static float Reach(Shape s) => s.IsBox ? length(s.Half) : distance(s.A, s.B) * 0.5f + s.Radius;
+
+        // Where a function that is convex on [0, 1] is least, by ternary search.
+        private static float Least(Func<float, float> f)
+        {
+            float low = 0f, high = 1f;
+            for (int i = 0; i < 64; i++)
+                if (f(low + (high - low) / 3f) <= f(high - (high - low) / 3f))
+                    high -= (high - low) / 3f;
+                else
+                    low += (high - low) / 3f;
+            return (low + high) * 0.5f;
+        }
 
         // The farthest extent of the shape along direction.
         public static float Support(Shape s, float3 direction)
@@ -361,13 +299,6 @@ namespace Unity.Physics
         // The separation of two shapes, negative when they overlap (for two boxes, the widest
         // separating-axis gap), and the point of other nearest to query.
         public static float Gap(Shape query, Shape other, out float3 position)
-        {
-            position = (other.A + other.B) * 0.5f;
-            float far = distance((query.A + query.B) * 0.5f, position) - Reach(query) - Reach(other);
-            return far > Touch ? far : Core(query, other, out position);
-        }
-
-        private static float Core(Shape query, Shape other, out float3 position)
         {
             if (query.IsBox && other.IsBox)
             {
@@ -409,22 +340,11 @@ namespace Unity.Physics
             c2 = p2 + d2 * t;
         }
 
-        // The closest points of a segment and a box: the distance is convex along the segment, so a
-        // ternary search finds its minimum.
+        // The distance from a segment to a box is convex along the segment.
         private static void SegmentBox(Shape segment, Shape box, out float3 onSegment, out float3 onBox)
         {
             float3 start = ToBox(box, segment.A), delta = ToBox(box, segment.B) - start;
-            float Gap2(float t) => lengthsq(start + delta * t - Clamp(start + delta * t, box.Half));
-            float low = 0f, high = 1f;
-            for (int i = 0; i < 64 && lengthsq(delta) > 0f; i++)
-            {
-                float m1 = low + (high - low) / 3f, m2 = high - (high - low) / 3f;
-                if (Gap2(m1) < Gap2(m2))
-                    high = m2;
-                else
-                    low = m1;
-            }
-            float3 point = start + delta * ((low + high) * 0.5f);
+            float3 point = start + delta * (lengthsq(delta) > 0f ? Least(t => lengthsq(start + delta * t - Clamp(start + delta * t, box.Half))) : 0f);
             onSegment = FromBox(box, point);
             onBox = FromBox(box, Clamp(point, box.Half));
         }
@@ -453,21 +373,13 @@ namespace Unity.Physics
         // entry is bisected before its nearest approach. A ray that starts inside does not hit.
         public static bool Ray(Shape s, float3 start, float3 delta, out float fraction, out float3 normal)
         {
-            float Distance(float t) => Core(new Shape { A = start + delta * t, B = start + delta * t }, s, out _);
-            float low = 0f, high = 1f;
-            for (int i = 0; i < 64; i++)
-            {
-                float m1 = low + (high - low) / 3f, m2 = high - (high - low) / 3f;
-                if (Distance(m1) <= Distance(m2))
-                    high = m2;
-                else
-                    low = m1;
-            }
-            fraction = (low + high) * 0.5f;
+            float Distance(float t) => Gap(new Shape { A = start + delta * t, B = start + delta * t }, s, out _);
+            float low = 0f, high = Least(Distance);
+            fraction = high;
             normal = default;
-            if (Distance(0f) <= 0f || Distance(fraction) > Touch)
+            if (Distance(0f) <= 0f || Distance(high) > Touch)
                 return false;
-            for (low = 0f, high = fraction; high - low > 1e-7f;)
+            for (int i = 0; i < 40; i++)
                 if (Distance((low + high) * 0.5f) > 0f)
                     low = (low + high) * 0.5f;
                 else
@@ -495,7 +407,7 @@ namespace Unity.Physics.Systems
     [UpdateAfter(typeof(PhysicsSystemGroup))]
     public class AfterPhysicsSystemGroup : ComponentSystemGroup { }
 
-    /// <summary>Makes the world's physics singletons and steps the world once per update.</summary>
+    // Makes the world's physics singletons and steps the world once per update.
     [UpdateInGroup(typeof(PhysicsSystemGroup))]
     internal class PhysicsStepSystem : SystemBase
     {

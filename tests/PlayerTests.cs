@@ -103,7 +103,7 @@ public class PlayerTests
     public void JoinedPlayerGetsItsSetupValuesOnce()
     {
         using var match = new Match(PlayerAbility.PoisonVial);
-        Match.Frames(3);
+        Match.Frames(3); // later snapshots still carry PlayerSetupRequired
 
         var client = match.Clients[0];
         var ghost = Match.PlayerOf(client, 1);
@@ -116,14 +116,15 @@ public class PlayerTests
     public void VerticalMovesAlongTheCameraAndJumpLiftsOnlyAGroundedPlayer()
     {
         using var match = new Match(PlayerAbility.SixShooter);
+        // The client's prediction: the server keeps no grounded state (DetectPlayerGrounded skips it).
         var ghost = Match.PlayerOf(match.Clients[0], 1);
-        Input.SetButton("Jump", true);
+        Input.SetButton("Jump", true); // falling from the spawn point
         Match.Frames(1);
         Assert.True(Match.Get<PhysicsVelocity>(match.Clients[0], ghost).Linear.y < 0f);
         Input.SetButton("Jump", false);
         Match.Frames(90);
 
-        Input.SetButton("Jump", true);
+        Input.SetButton("Jump", true); // landed
         Match.Frames(1);
         Assert.True(Match.Get<PhysicsVelocity>(match.Clients[0], ghost).Linear.y > 5f);
         Input.SetButton("Jump", false);
