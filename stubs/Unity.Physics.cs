@@ -31,7 +31,7 @@ namespace Unity.Physics
         internal static bool Accepts(CollisionFilter a, CollisionFilter b) => (a.CollidesWith & b.BelongsTo) != 0 && (b.CollidesWith & a.BelongsTo) != 0;
     }
 
-    // One sphere, box or capsule in the entity's space: it moves, turns and scales with its LocalTransform.
+    // A sphere, box or capsule that moves, turns and scales with the entity's LocalTransform.
     public struct PhysicsCollider : IComponentData
     {
         internal Shape Local;
@@ -101,7 +101,7 @@ namespace Unity.Physics
         public float Distance;
     }
 
-    // Queries over the colliders that its world holds when they are called.
+    // Queries over its world's colliders as they are when called.
     public struct PhysicsWorldSingleton : IComponentData
     {
         internal int Key;
@@ -129,13 +129,7 @@ namespace Unity.Physics
         public quaternion Rotation;
         public CollisionFilter Filter;
 
-        public Shape Moved(float3 by)
-        {
-            var moved = this;
-            moved.A += by;
-            moved.B += by;
-            return moved;
-        }
+        public Shape Moved(float3 by) => this with { A = A + by, B = B + by };
     }
 
     // The physics of each world, found by the key that its singletons hold.
@@ -147,7 +141,7 @@ namespace Unity.Physics
 
         public static int Register(EntityManager manager)
         {
-            _worlds[++_lastKey] = (manager, Array.Empty<CollisionEvent>(), Array.Empty<TriggerEvent>());
+            _worlds[++_lastKey] = (manager, new CollisionEvent[0], new TriggerEvent[0]);
             return _lastKey;
         }
 
@@ -163,8 +157,8 @@ namespace Unity.Physics
             var shapes = new List<Shape>();
             foreach (var entity in Matching(manager, typeof(PhysicsCollider)))
             {
-                var shape = manager.GetComponentData<PhysicsCollider>(entity).Local;
-                var t = manager.HasComponent<LocalTransform>(entity) ? manager.GetComponentData<LocalTransform>(entity) : new LocalTransform { Scale = 1f, Rotation = quaternion.identity };
+                var shape = Ref<PhysicsCollider>(manager, entity).Local;
+                var t = manager.HasComponent<LocalTransform>(entity) ? Ref<LocalTransform>(manager, entity) : new LocalTransform { Scale = 1f, Rotation = quaternion.identity };
                 shape.Entity = entity;
                 shape.Dynamic = manager.HasComponent<PhysicsVelocity>(entity);
                 shape.A = t.Position + mul(t.Rotation, shape.A * t.Scale);
@@ -177,13 +171,12 @@ namespace Unity.Physics
             return shapes;
         }
 
-        // Integrates gravity and velocity, records the events of the touching pairs that involve a
-        // moving body, then lifts each falling body onto the static solids that it sank into.
+        // Moves the bodies, records the contacts of moving ones, then lands the falling ones on static solids.
         public static void Step(int key, float deltaTime)
         {
             var manager = Get(key).Manager;
             var steps = Matching(manager, typeof(PhysicsStep));
-            float3 gravity = (steps.Count == 1 ? manager.GetComponentData<PhysicsStep>(steps[0]) : PhysicsStep.Default).Gravity;
+            float3 gravity = (steps.Count == 1 ? Ref<PhysicsStep>(manager, steps[0]) : PhysicsStep.Default).Gravity;
             foreach (var entity in Matching(manager, typeof(PhysicsVelocity), typeof(LocalTransform)))
             {
                 ref var velocity = ref Ref<PhysicsVelocity>(manager, entity);
@@ -252,13 +245,12 @@ namespace Unity.Physics
 
         public static bool CastRay(int key, RaycastInput input, out RaycastHit hit)
         {
-            hit = new RaycastHit { Fraction = 2f };
+            hit = default;
             float3 delta = input.End - input.Start;
             foreach (var shape in Shapes(Get(key).Manager))
-                if (CollisionFilter.Accepts(input.Filter, shape.Filter) && Geometry.Ray(shape, input.Start, delta, out float fraction, out float3 normal) && fraction < hit.Fraction)
+                if (CollisionFilter.Accepts(input.Filter, shape.Filter) && Geometry.Ray(shape, input.Start, delta, out float fraction, out float3 normal)
+                    && (hit.Entity == Entity.Null || fraction < hit.Fraction))
                     hit = new RaycastHit { Entity = shape.Entity, Position = input.Start + delta * fraction, SurfaceNormal = normal, Fraction = fraction };
-            if (hit.Entity == Entity.Null)
-                hit = default;
             return hit.Entity != Entity.Null;
         }
     }
@@ -320,21 +312,13 @@ namespace Unity.Physics
         private static void Segments(float3 p1, float3 q1, float3 p2, float3 q2, out float3 c1, out float3 c2)
         {
             float3 d1 = q1 - p1, d2 = q2 - p2, r = p1 - p2;
-            float a = dot(d1, d1), e = dot(d2, d2), f = dot(d2, r), s = 0f, t = 0f;
-            if (a > 1e-12f && e <= 1e-12f)
-                s = clamp(-dot(d1, r) / a, 0f, 1f);
-            else if (a <= 1e-12f && e > 1e-12f)
-                t = clamp(f / e, 0f, 1f);
-            else if (a > 1e-12f)
+            float a = dot(d1, d1), b = dot(d1, d2), c = dot(d1, r), e = dot(d2, d2), f = dot(d2, r), denominator = a * e - b * b;
+            float s = denominator > 1e-9f * a * e ? clamp((b * f - c * e) / denominator, 0f, 1f) : 0f;
+            float t = e > 1e-12f ? (b * s + f) / e : 0f;
+            if (t < 0f || t > 1f || e <= 1e-12f)
             {
-                float b = dot(d1, d2), c = dot(d1, r), denominator = a * e - b * b;
-                s = denominator > 1e-9f * a * e ? clamp((b * f - c * e) / denominator, 0f, 1f) : 0f;
-                t = (b * s + f) / e;
-                if (t < 0f || t > 1f)
-                {
-                    t = clamp(t, 0f, 1f);
-                    s = clamp((t * b - c) / a, 0f, 1f);
-                }
+                t = clamp(t, 0f, 1f);
+                s = a > 1e-12f ? clamp((t * b - c) / a, 0f, 1f) : 0f;
             }
             c1 = p1 + d1 * s;
             c2 = p2 + d2 * t;
@@ -369,8 +353,8 @@ namespace Unity.Physics
             return gap;
         }
 
-        // Where start + delta * [0, 1] enters the shape: the distance is convex along the ray, so the
-        // entry is bisected before its nearest approach. A ray that starts inside does not hit.
+        // Where start + delta * [0, 1] enters the shape, bisected before the nearest approach (the
+        // distance is convex along the ray). A ray that starts inside does not hit.
         public static bool Ray(Shape s, float3 start, float3 delta, out float fraction, out float3 normal)
         {
             float Distance(float t) => Gap(new Shape { A = start + delta * t, B = start + delta * t }, s, out _);
@@ -398,8 +382,6 @@ namespace Unity.Physics
 
 namespace Unity.Physics.Systems
 {
-    using Unity.Entities;
-
     [UpdateInGroup(typeof(FixedStepSimulationSystemGroup), OrderLast = true)]
     public class PhysicsSystemGroup : ComponentSystemGroup { }
 
@@ -417,7 +399,6 @@ namespace Unity.Physics.Systems
         {
             _key = PhysicsWorlds.Register(EntityManager);
             var singletons = EntityManager.CreateEntity();
-            EntityManager.SetName(singletons, "PhysicsSingletons");
             EntityManager.AddComponentData(singletons, new SimulationSingleton { Key = _key });
             EntityManager.AddComponentData(singletons, new PhysicsWorldSingleton { Key = _key });
         }
