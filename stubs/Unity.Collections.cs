@@ -23,7 +23,6 @@ namespace Unity.Collections
 
         public T this[int index] { get => _items[index]; set => _items[index] = value; }
         public int Length => _items.Length;
-        public bool IsCreated => _items != null;
         internal T[] Items => _items;
 
         public T[] ToArray() => (T[])_items.Clone();
@@ -42,7 +41,6 @@ namespace Unity.Collections
         public T this[int index] { get => _items[index]; set => _items[index] = value; }
         public int Length => _items.Count;
         public bool IsEmpty => _items.Count == 0;
-        public bool IsCreated => _items != null;
 
         public void Add(T item) => _items.Add(item);
         public void Clear() => _items.Clear();
@@ -61,11 +59,9 @@ namespace Unity.Collections
 
         public TValue this[TKey key] { get => _items[key]; set => _items[key] = value; }
         public int Count => _items.Count;
-        public bool IsCreated => _items != null;
 
         // Throws ArgumentException when the key is already present.
         public void Add(TKey key, TValue value) => _items.Add(key, value);
-        public bool TryAdd(TKey key, TValue value) => _items.TryAdd(key, value);
         public bool ContainsKey(TKey key) => _items.ContainsKey(key);
         public bool TryGetValue(TKey key, out TValue value) => _items.TryGetValue(key, out value);
         public void Dispose() => _items = null;
@@ -78,7 +74,6 @@ namespace Unity.Collections
         public NativeHashSet(int capacity, Allocator allocator) { _items = new HashSet<T>(capacity); }
 
         public int Count => _items.Count;
-        public bool IsCreated => _items != null;
 
         public bool Add(T item) => _items.Add(item);
         public bool Contains(T item) => _items.Contains(item);
@@ -167,7 +162,6 @@ namespace Unity.Collections
         public DataStreamWriter(int capacity, Allocator allocator) { _state = new State { Buffer = new byte[capacity] }; }
 
         public int Length => (_state.BitPos + 7) >> 3;
-        public int Capacity => _state.Buffer.Length;
         public bool HasFailedWrites => _state.Failed;
 
         public bool WriteUInt(uint value) => Align() && WriteBits(value, 32);
@@ -196,9 +190,6 @@ namespace Unity.Collections
                 return WriteBits(0, 1);
             return WriteBits(1, 1) && WriteBits(bits, 64);
         }
-
-        // Bits are stored as they are written, so there is nothing pending to flush.
-        public void Flush() { }
 
         public NativeArray<byte> AsNativeArray()
         {
@@ -233,8 +224,7 @@ namespace Unity.Collections
         }
     }
 
-    // Reads what DataStreamWriter wrote, in the same order; reading past the end gives 0 and sets
-    // HasFailedReads.
+    // Reads what DataStreamWriter wrote, in the same order; reading past the end gives 0.
     public struct DataStreamReader
     {
         readonly byte[] _buffer;
@@ -248,8 +238,6 @@ namespace Unity.Collections
             _failed = false;
         }
 
-        public int Length => _buffer.Length;
-        public bool HasFailedReads => _failed;
 
         public uint ReadUInt() => Align() ? (uint)ReadBits(32) : 0u;
         public float ReadFloat() => BitConverter.UInt32BitsToSingle(ReadUInt());
@@ -304,12 +292,6 @@ namespace Unity.Collections
 
 namespace Unity.Collections.LowLevel.Unsafe
 {
-    public static unsafe class UnsafeUtility
-    {
-        public static int SizeOf<T>() where T : struct => System.Runtime.CompilerServices.Unsafe.SizeOf<T>();
-        public static void MemCpy(void* destination, void* source, long size) => Buffer.MemoryCopy(source, destination, size, size);
-        public static void MemClear(void* destination, long size) => NativeMemory.Clear(destination, (nuint)size);
-        public static void* Malloc(long size, int alignment, Allocator allocator) => NativeMemory.AlignedAlloc((nuint)size, (nuint)Math.Max(alignment, 1));
-        public static void Free(void* memory, Allocator allocator) => NativeMemory.AlignedFree(memory);
-    }
+    // MoveMeteors imports this namespace but calls nothing in it.
+    internal static class UnsafeUtility { }
 }

@@ -389,8 +389,6 @@ namespace Unity.Entities
 
         public void SetName(Entity entity, string name) => Data(entity).Name = name;
 
-        public string GetName(Entity entity) => Data(entity).Name;
-
         public EntityQuery CreateEntityQuery(params ComponentType[] types) => new EntityQuery(this, types.Select(t => t.Type), null, null);
 
         public EntityQuery CreateEntityQuery(EntityQueryBuilder builder) => new EntityQuery(this, builder.All, builder.Any, builder.None);
@@ -668,7 +666,7 @@ namespace Unity.Entities
         public EntityManager EntityManager { get; }
         public TimeData Time { get; private set; }
         public WorldUnmanaged Unmanaged => new WorldUnmanaged { World = this };
-        public bool IsCreated => _all.Contains(this);
+        internal bool IsCreated => _all.Contains(this);
 
         internal World(string name, WorldSystemFilterFlags kind)
         {
@@ -678,8 +676,6 @@ namespace Unity.Entities
             _all.Add(this);
             _root = CreateSystems();
         }
-
-        public T GetExistingSystemManaged<T>() where T : ComponentSystemBase => (T)SystemStates.First(s => s.SystemType == typeof(T)).Instance;
 
         /// <summary>Advances the time by a fixed 1/60 s and updates the simulation group once.</summary>
         public void Update()

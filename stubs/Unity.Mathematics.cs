@@ -14,17 +14,7 @@ namespace Unity.Mathematics
 
         public float2(float x, float y) { this.x = x; this.y = y; }
 
-        public static float2 zero => default;
 
-        public static implicit operator float2(float v) => new float2(v, v);
-        public static float2 operator +(float2 a, float2 b) => new float2(a.x + b.x, a.y + b.y);
-        public static float2 operator -(float2 a, float2 b) => new float2(a.x - b.x, a.y - b.y);
-        public static float2 operator *(float2 a, float2 b) => new float2(a.x * b.x, a.y * b.y);
-        public static float2 operator *(float2 a, float s) => new float2(a.x * s, a.y * s);
-        public static float2 operator *(float s, float2 a) => new float2(a.x * s, a.y * s);
-        public static float2 operator /(float2 a, float2 b) => new float2(a.x / b.x, a.y / b.y);
-        public static float2 operator /(float2 a, float s) => new float2(a.x / s, a.y / s);
-        public static float2 operator -(float2 a) => new float2(-a.x, -a.y);
 
         public bool Equals(float2 o) => x == o.x && y == o.y;
         public override bool Equals(object o) => o is float2 v && Equals(v);
@@ -41,13 +31,10 @@ namespace Unity.Mathematics
 
         public static float3 zero => default;
 
-        public static implicit operator float3(float v) => new float3(v, v, v);
         public static float3 operator +(float3 a, float3 b) => new float3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static float3 operator -(float3 a, float3 b) => new float3(a.x - b.x, a.y - b.y, a.z - b.z);
-        public static float3 operator *(float3 a, float3 b) => new float3(a.x * b.x, a.y * b.y, a.z * b.z);
         public static float3 operator *(float3 a, float s) => new float3(a.x * s, a.y * s, a.z * s);
         public static float3 operator *(float s, float3 a) => new float3(a.x * s, a.y * s, a.z * s);
-        public static float3 operator /(float3 a, float3 b) => new float3(a.x / b.x, a.y / b.y, a.z / b.z);
         public static float3 operator /(float3 a, float s) => new float3(a.x / s, a.y / s, a.z / s);
         public static float3 operator -(float3 a) => new float3(-a.x, -a.y, -a.z);
 
@@ -65,17 +52,12 @@ namespace Unity.Mathematics
         public float4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
         public float4(float3 xyz, float w) : this(xyz.x, xyz.y, xyz.z, w) { }
 
-        public static float4 zero => default;
         public float3 xyz => new float3(x, y, z);
 
-        public static implicit operator float4(float v) => new float4(v, v, v, v);
         public static float4 operator +(float4 a, float4 b) => new float4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
         public static float4 operator -(float4 a, float4 b) => new float4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
-        public static float4 operator *(float4 a, float4 b) => new float4(a.x * b.x, a.y * b.y, a.z * b.z, a.w * b.w);
         public static float4 operator *(float4 a, float s) => new float4(a.x * s, a.y * s, a.z * s, a.w * s);
         public static float4 operator *(float s, float4 a) => a * s;
-        public static float4 operator /(float4 a, float4 b) => new float4(a.x / b.x, a.y / b.y, a.z / b.z, a.w / b.w);
-        public static float4 operator /(float4 a, float s) => new float4(a.x / s, a.y / s, a.z / s, a.w / s);
         public static float4 operator -(float4 a) => new float4(-a.x, -a.y, -a.z, -a.w);
 
         public bool Equals(float4 o) => x == o.x && y == o.y && z == o.z && w == o.w;
@@ -95,13 +77,7 @@ namespace Unity.Mathematics
         public quaternion(float x, float y, float z, float w) { value = new float4(x, y, z, w); }
         public quaternion(float4 value) { this.value = value; }
 
-        public static quaternion RotateX(float angle) => Axis(new float3(1f, 0f, 0f), angle);
         public static quaternion RotateY(float angle) => Axis(new float3(0f, 1f, 0f), angle);
-        public static quaternion RotateZ(float angle) => Axis(new float3(0f, 0f, 1f), angle);
-
-        // Radians about x first, then y, then z (each about the fixed world axes).
-        public static quaternion EulerXYZ(float3 xyz) => math.mul(RotateZ(xyz.z), math.mul(RotateY(xyz.y), RotateX(xyz.x)));
-        public static quaternion EulerXYZ(float x, float y, float z) => EulerXYZ(new float3(x, y, z));
 
         // Turns +z onto forward and +y as near to up as forward allows.
         public static quaternion LookRotation(float3 forward, float3 up)
@@ -156,49 +132,30 @@ namespace Unity.Mathematics
         public const float PI = 3.14159265358979323846f;
 
         public static float abs(float x) => MathF.Abs(x);
-        public static int abs(int x) => Math.Abs(x);
-        public static float3 abs(float3 v) => new float3(MathF.Abs(v.x), MathF.Abs(v.y), MathF.Abs(v.z));
 
         public static int min(int a, int b) => a < b ? a : b;
         public static float min(float a, float b) => MathF.Min(a, b);
-        public static double min(double a, double b) => Math.Min(a, b);
-        public static int max(int a, int b) => a > b ? a : b;
         public static float max(float a, float b) => MathF.Max(a, b);
-        public static double max(double a, double b) => Math.Max(a, b);
-        public static int clamp(int x, int lo, int hi) => max(lo, min(hi, x));
         public static float clamp(float x, float lo, float hi) => max(lo, min(hi, x));
 
         public static float radians(float degrees) => degrees * (PI / 180f);
-        public static float degrees(float radians) => radians * (180f / PI);
 
         public static int countbits(ulong x) => System.Numerics.BitOperations.PopCount(x);
-        public static int countbits(uint x) => System.Numerics.BitOperations.PopCount(x);
 
-        public static float dot(float2 a, float2 b) => a.x * b.x + a.y * b.y;
         public static float dot(float3 a, float3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
         public static float dot(float4 a, float4 b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
         public static float dot(quaternion a, quaternion b) => dot(a.value, b.value);
         public static float3 cross(float3 a, float3 b) => new float3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 
-        public static float length(float2 v) => MathF.Sqrt(dot(v, v));
         public static float length(float3 v) => MathF.Sqrt(dot(v, v));
-        public static float lengthsq(float2 v) => dot(v, v);
         public static float lengthsq(float3 v) => dot(v, v);
-        public static float distance(float2 a, float2 b) => length(b - a);
         public static float distance(float3 a, float3 b) => length(b - a);
 
-        public static float2 normalize(float2 v) => v * (1f / length(v));
         public static float3 normalize(float3 v) => v * (1f / length(v));
         public static quaternion normalize(quaternion q) => new quaternion(q.value * (1f / MathF.Sqrt(dot(q.value, q.value))));
 
         // The unit vector, or defaultValue when v is too short to normalise.
         public static float3 normalizesafe(float3 v, float3 defaultValue = default)
-        {
-            float lsq = dot(v, v);
-            return lsq > 1.175494351e-38f ? v * (1f / MathF.Sqrt(lsq)) : defaultValue;
-        }
-
-        public static float2 normalizesafe(float2 v, float2 defaultValue = default)
         {
             float lsq = dot(v, v);
             return lsq > 1.175494351e-38f ? v * (1f / MathF.Sqrt(lsq)) : defaultValue;
@@ -222,7 +179,6 @@ namespace Unity.Mathematics
         public static float3 forward(quaternion q) => mul(q, new float3(0f, 0f, 1f));
 
         public static quaternion conjugate(quaternion q) => new quaternion(-q.value.x, -q.value.y, -q.value.z, q.value.w);
-        public static quaternion inverse(quaternion q) => new quaternion(conjugate(q).value * (1f / dot(q.value, q.value)));
 
         // The angle in radians (0 to pi) of the rotation taking a to b: 2 * acos(|dot(a, b)|),
         // computed as an atan2 so that equal rotations give exactly 0.

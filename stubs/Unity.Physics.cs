@@ -90,15 +90,13 @@ namespace Unity.Physics
     public struct RaycastHit
     {
         public Entity Entity;
-        public float3 Position, SurfaceNormal;
+        public float3 Position;
         public float Fraction;
     }
 
     public struct DistanceHit
     {
         public Entity Entity;
-        public float3 Position;
-        public float Distance;
     }
 
     // Queries over its world's colliders as they are when called.
@@ -228,7 +226,6 @@ namespace Unity.Physics
 
         private static unsafe ref T Ref<T>(EntityManager manager, Entity entity) where T : unmanaged => ref *(T*)manager.Pointer(entity, typeof(T));
 
-        // Distance: from the query's core (centre, segment or box) to the collider, 0 when inside.
         public static bool Overlap(int key, Shape query, ref NativeList<DistanceHit> hits, CollisionFilter filter, QueryInteraction interaction)
         {
             int before = hits.Length;
@@ -236,9 +233,8 @@ namespace Unity.Physics
             {
                 if (!CollisionFilter.Accepts(filter, shape.Filter) || (shape.IsTrigger && interaction == QueryInteraction.IgnoreTriggers))
                     continue;
-                float gap = Geometry.Gap(query, shape, out var position);
-                if (gap <= Geometry.Touch)
-                    hits.Add(new DistanceHit { Entity = shape.Entity, Position = position, Distance = max(0f, gap + query.Radius) });
+                if (Geometry.Gap(query, shape, out _) <= Geometry.Touch)
+                    hits.Add(new DistanceHit { Entity = shape.Entity });
             }
             return hits.Length > before;
         }
@@ -248,9 +244,9 @@ namespace Unity.Physics
             hit = default;
             float3 delta = input.End - input.Start;
             foreach (var shape in Shapes(Get(key).Manager))
-                if (CollisionFilter.Accepts(input.Filter, shape.Filter) && Geometry.Ray(shape, input.Start, delta, out float fraction, out float3 normal)
+                if (CollisionFilter.Accepts(input.Filter, shape.Filter) && Geometry.Ray(shape, input.Start, delta, out float fraction)
                     && (hit.Entity == Entity.Null || fraction < hit.Fraction))
-                    hit = new RaycastHit { Entity = shape.Entity, Position = input.Start + delta * fraction, SurfaceNormal = normal, Fraction = fraction };
+                    hit = new RaycastHit { Entity = shape.Entity, Position = input.Start + delta * fraction, Fraction = fraction };
             return hit.Entity != Entity.Null;
         }
     }
@@ -355,12 +351,11 @@ namespace Unity.Physics
 
         // Where start + delta * [0, 1] enters the shape, bisected before the nearest approach (the
         // distance is convex along the ray). A ray that starts inside does not hit.
-        public static bool Ray(Shape s, float3 start, float3 delta, out float fraction, out float3 normal)
+        public static bool Ray(Shape s, float3 start, float3 delta, out float fraction)
         {
             float Distance(float t) => Gap(new Shape { A = start + delta * t, B = start + delta * t }, s, out _);
             float low = 0f, high = Least(Distance);
             fraction = high;
-            normal = default;
             if (Distance(0f) <= 0f || Distance(high) > Touch)
                 return false;
             for (int i = 0; i < 40; i++)
@@ -369,12 +364,6 @@ namespace Unity.Physics
                 else
                     high = (low + high) * 0.5f;
             fraction = high;
-            float3 hit = start + delta * high, local = ToBox(s, hit);
-            int face = 0;
-            for (int i = 1; i < 3; i++)
-                face = abs(At(local, i)) - At(s.Half, i) > abs(At(local, face)) - At(s.Half, face) ? i : face;
-            Segments(hit, hit, s.A, s.B, out _, out var onAxis);
-            normal = s.IsBox ? mul(s.Rotation, Axis(face) * (At(local, face) < 0f ? -1f : 1f)) : normalize(hit - onAxis);
             return true;
         }
     }

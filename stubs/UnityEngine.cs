@@ -223,9 +223,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
-        public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
     }
 
     // Reads the device state that the host sets with the Set methods (stand-in only).
@@ -236,10 +234,8 @@ namespace UnityEngine
         private static readonly HashSet<string> _down = new HashSet<string>();
 
         public static float GetAxis(string axisName) => _axes.TryGetValue(axisName, out float value) ? value : 0f;
-        public static bool GetButton(string buttonName) => _held.Contains(buttonName);
         public static bool GetButtonDown(string buttonName) => _down.Contains(buttonName);
         public static bool GetMouseButton(int button) => _held.Contains(MouseName(button));
-        public static bool GetMouseButtonDown(int button) => _down.Contains(MouseName(button));
 
         public static void SetAxis(string axisName, float value) => _axes[axisName] = value;
 
