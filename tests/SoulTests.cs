@@ -1,12 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using TMPro;
 using Unity.Entities;
 using Unity.Mathematics;
 using Unity.NetCode;
-using Unity.Networking.Transport;
 using Unity.Transforms;
 using UnityEngine;
 using UnityEngine.VFX;
@@ -102,54 +99,36 @@ public class SoulTests
     [Fact]
     public void PlayerInTheDepositZoneScoresItsSoulsButKeepsThoseGainedAfterLeaving()
     {
-        var ui = new GameObject("UI");
-        var manager = ui.AddComponent<UIManager>();
-        var announcement = ui.AddComponent<TextMeshProUGUI>();
-        SetField(manager, "_announcementText", announcement);
-        SetField(manager, "_scoreTexts", Enumerable.Range(0, 4).Select(_ => ui.AddComponent<TextMeshProUGUI>()).ToArray());
-        using var server = ClientServerBootstrap.CreateServerWorld("server");
-        using var client = ClientServerBootstrap.CreateClientWorld("client");
-        try
+        using var screen = new TestScreen();
+        using var worlds = new TestWorlds();
+        worlds.Client.EntityManager.AddComponentData(worlds.Client.EntityManager.CreateEntity(), new PlayerDataFromLobby());
+        worlds.Update(3);
+
+        var em = worlds.Server.EntityManager;
+        var player = TestWorlds.Single<PlayerData>(worlds.Server);
+        var group = em.GetComponentData<PlayerSoulGroup>(player).MySoulGroup;
+        var soulPrefab = em.CreateEntityQuery(typeof(Soul), typeof(Prefab)).GetSingletonEntity();
+        Entity[] GainSouls(int count) => Enumerable.Range(0, count).Select(_ =>
         {
-            SceneLoader.Load(server);
-            SceneLoader.Load(client);
-            World.DefaultGameObjectInjectionWorld = client;
-            TestWorlds.Driver(server).Listen(NetworkEndpoint.AnyIpv4.WithPort(TestWorlds.Port));
-            TestWorlds.Driver(client).Connect(client.EntityManager, NetworkEndpoint.LoopbackIpv4.WithPort(TestWorlds.Port));
-            client.EntityManager.AddComponentData(client.EntityManager.CreateEntity(), new PlayerDataFromLobby());
-            void Update(int frames)
-            {
-                for (int i = 0; i < frames; i++) { server.Update(); client.Update(); }
-            }
-            Update(3);
+            var soul = em.Instantiate(soulPrefab);
+            em.SetComponentData(soul, new SoulGroupMember { MyGroup = group });
+            em.GetBuffer<SoulBufferElement>(group).Add(new SoulBufferElement { Soul = soul });
+            return soul;
+        }).ToArray();
+        var deposited = GainSouls(4);
 
-            var em = server.EntityManager;
-            var player = TestWorlds.Single<PlayerData>(server);
-            var group = em.GetComponentData<PlayerSoulGroup>(player).MySoulGroup;
-            var soulPrefab = em.CreateEntityQuery(typeof(Soul), typeof(Prefab)).GetSingletonEntity();
-            Entity[] GainSouls(int count) => Enumerable.Range(0, count).Select(_ =>
-            {
-                var soul = em.Instantiate(soulPrefab);
-                em.SetComponentData(soul, new SoulGroupMember { MyGroup = group });
-                em.GetBuffer<SoulBufferElement>(group).Add(new SoulBufferElement { Soul = soul });
-                return soul;
-            }).ToArray();
-            var deposited = GainSouls(4);
+        em.SetComponentData(player, Transform(float3.zero));
+        worlds.Update(2);
+        Assert.DoesNotContain(deposited, em.Exists);
+        Assert.Equal("Player 1 scored 4 souls!", screen.Announcement.text);
+        Assert.Equal(4, UIManager.Instance.GetScores()[0]);
 
-            em.SetComponentData(player, Transform(float3.zero));
-            Update(2);
-            Assert.DoesNotContain(deposited, em.Exists);
-            Assert.Equal("Player 1 scored 4 souls!", announcement.text);
-            Assert.Equal(4, UIManager.Instance.GetScores()[0]);
-
-            em.SetComponentData(player, Transform(new float3(-37.75f, 0f, -29.5f)));
-            var kept = GainSouls(2);
-            Update(3);
-            Assert.All(kept, soul => Assert.True(em.Exists(soul)));
-            Assert.Equal(2, em.GetBuffer<SoulBufferElement>(group).Length);
-            Assert.Equal(4, UIManager.Instance.GetScores()[0]);
-        }
-        finally { UnityEngine.Object.Destroy(ui); }
+        em.SetComponentData(player, Transform(new float3(-37.75f, 0f, -29.5f)));
+        var kept = GainSouls(2);
+        worlds.Update(3);
+        Assert.All(kept, soul => Assert.True(em.Exists(soul)));
+        Assert.Equal(2, em.GetBuffer<SoulBufferElement>(group).Length);
+        Assert.Equal(4, UIManager.Instance.GetScores()[0]);
     }
 
     private static LocalTransform Transform(float3 position) => new LocalTransform { Position = position, Scale = 1f, Rotation = quaternion.identity };
@@ -177,7 +156,4 @@ public class SoulTests
         var request = em.CreateEntity(typeof(ReceiveRpcCommandRequest));
         em.AddComponentData(request, rpc);
     }
-
-    private static void SetField(object target, string name, object value) =>
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
 }
