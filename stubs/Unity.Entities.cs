@@ -1177,5 +1177,6 @@ namespace Unity.Transforms
 
 namespace Unity.Scenes
 {
+    // MoveMeteors imports this namespace but calls nothing in it.
     internal static class SceneSystem { }
 }

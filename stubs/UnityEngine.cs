@@ -124,10 +124,9 @@ namespace UnityEngine
         internal bool _started;
     }
 
-    // No parent hierarchy: position and rotation are world values.
+    // No parent hierarchy: the rotation is a world value.
     public class Transform : Component
     {
-        public Vector3 position { get; set; }
         public Quaternion rotation { get; set; } = Quaternion.identity;
 
         public Vector3 forward
@@ -135,10 +134,6 @@ namespace UnityEngine
             get => rotation * Vector3.forward;
             set => rotation = Quaternion.LookRotation(value, Vector3.up);
         }
-
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 eulerAngles => rotation.eulerAngles;
     }
 
     public class Camera : Behaviour
@@ -211,7 +206,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; private set; }
-        public static float deltaTime => 1f / 60f;
         public static int frameCount { get; private set; }
 
         internal static void Advance()
