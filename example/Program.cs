@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
-using TMPro;
 using Unity.Entities;
 using Unity.NetCode;
 using Unity.Transforms;
@@ -15,22 +13,12 @@ new GameBoostrap().Initialize("Default World");
 var cameraObject = new GameObject("Main Camera") { tag = "MainCamera" };
 cameraObject.AddComponent<Camera>();
 
-var canvas = new GameObject("Canvas");
-TextMeshProUGUI[] scoreTexts = Enumerable.Range(0, 4).Select(_ => canvas.AddComponent<TextMeshProUGUI>()).ToArray();
-TextMeshProUGUI announcementText = canvas.AddComponent<TextMeshProUGUI>();
-var endScreen = new GameObject("End Screen");
-endScreen.SetActive(false);
-TextMeshProUGUI endScoresText = endScreen.AddComponent<TextMeshProUGUI>();
-UIManager uiManager = canvas.AddComponent<UIManager>();
-SetField(uiManager, "_scoreTexts", scoreTexts);
-SetField(uiManager, "_announcementText", announcementText);
-SetField(uiManager, "_endScreen", endScreen);
-SetField(uiManager, "_endScoresText", endScoresText);
+var screen = new MatchScreen();
 
 StartGameManager startGameManager = new GameObject("Start Game Manager").AddComponent<StartGameManager>();
-SetField(startGameManager, "_playerLobbyData", new PlayerLobbyData { PlayerNumber = 1, PlayerAbility = PlayerAbility.SixShooter, PlayerName = "Host" });
-SetField(startGameManager, "_matchLengthSeconds", 12f);
-SetField(startGameManager, "_port", (ushort)7979);
+MatchScreen.SetField(startGameManager, "_playerLobbyData", new PlayerLobbyData { PlayerNumber = 1, PlayerAbility = PlayerAbility.SixShooter, PlayerName = "Host" });
+MatchScreen.SetField(startGameManager, "_matchLengthSeconds", 12f);
+MatchScreen.SetField(startGameManager, "_port", (ushort)7979);
 
 // The first frame runs Start, which makes the worlds; then the scene loads into each of them.
 PlayerLoop.RunFrame();
@@ -41,7 +29,7 @@ Console.WriteLine("Hosting a 12 s match on port 7979");
 World client = World.DefaultGameObjectInjectionWorld;
 EntityQuery localPlayer = client.EntityManager.CreateEntityQuery(typeof(Player), typeof(GhostOwnerIsLocal), typeof(LocalTransform));
 string[] shown = new string[5];
-for (int frame = 2; frame <= 14 * 60 && !endScreen.activeSelf; frame++)
+for (int frame = 2; frame <= 14 * 60 && !screen.EndScreen.activeSelf; frame++)
 {
     // Walk forward from 1 s to 4 s, jump at 5 s, swing the scythe at 6 s.
     Input.SetAxis("Vertical", frame >= 60 && frame < 240 ? 1f : 0f);
@@ -51,7 +39,7 @@ for (int frame = 2; frame <= 14 * 60 && !endScreen.activeSelf; frame++)
 
     for (int i = 0; i < 5; i++)
     {
-        string text = i < 4 ? scoreTexts[i].text : announcementText.text;
+        string text = i < 4 ? screen.Scores[i].text : screen.Announcement.text;
         if (text != shown[i] && text != "")
             Console.WriteLine($"[{Time.time,5:F2} s] " + (i < 4 ? $"Player {i + 1} score: {text}" : $"Announcement: {text}"));
         shown[i] = text;
@@ -60,9 +48,6 @@ for (int frame = 2; frame <= 14 * 60 && !endScreen.activeSelf; frame++)
         Console.WriteLine($"[{Time.time,5:F2} s] Player 1 at {(Vector3)localPlayer.GetSingleton<LocalTransform>().Position}");
 }
 
-Console.WriteLine(endScreen.activeSelf ? $"[{Time.time,5:F2} s] End screen:\n{endScoresText.text}" : "The match did not end");
+Console.WriteLine(screen.EndScreen.activeSelf ? $"[{Time.time,5:F2} s] End screen:\n{screen.EndScores.text}" : "The match did not end");
 foreach (World world in World.All.ToArray())
     world.Dispose();
-
-static void SetField(object target, string name, object value) =>
-    target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
-using TMPro;
 using Unity.Entities;
 using Unity.NetCode;
 using UnityEngine;
@@ -10,7 +8,7 @@ using Xunit;
 public class MatchTests : IDisposable
 {
     private readonly TestWorlds _worlds = new TestWorlds();
-    private readonly TestScreen _screen = new TestScreen();
+    private readonly MatchScreen _screen = new MatchScreen();
 
     public void Dispose()
     {
@@ -79,37 +77,5 @@ public class MatchTests : IDisposable
         Entity entity = server.CreateEntity();
         server.AddComponentData(entity, rpc);
         server.AddComponent<SendRpcCommandRequest>(entity);
-    }
-}
-
-/// <summary>The match UI as the scene holds it: a UIManager with its score, announcement and end-screen texts.</summary>
-internal sealed class TestScreen : IDisposable
-{
-    public readonly GameObject Canvas = new GameObject("Canvas");
-    public readonly GameObject EndScreen = new GameObject("End Screen");
-    public readonly TextMeshProUGUI[] Scores;
-    public readonly TextMeshProUGUI Announcement;
-    public readonly TextMeshProUGUI EndScores;
-
-    public TestScreen()
-    {
-        Scores = Enumerable.Range(0, 4).Select(_ => Canvas.AddComponent<TextMeshProUGUI>()).ToArray();
-        Announcement = Canvas.AddComponent<TextMeshProUGUI>();
-        EndScores = EndScreen.AddComponent<TextMeshProUGUI>();
-        EndScreen.SetActive(false);
-        var ui = Canvas.AddComponent<UIManager>();
-        SetField(ui, "_scoreTexts", Scores);
-        SetField(ui, "_announcementText", Announcement);
-        SetField(ui, "_endScreen", EndScreen);
-        SetField(ui, "_endScoresText", EndScores);
-    }
-
-    public static void SetField(object target, string name, object value) =>
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
-
-    public void Dispose()
-    {
-        UnityEngine.Object.Destroy(Canvas);
-        UnityEngine.Object.Destroy(EndScreen);
     }
 }

@@ -99,7 +99,7 @@ public class SoulTests
     [Fact]
     public void PlayerInTheDepositZoneScoresItsSoulsButKeepsThoseGainedAfterLeaving()
     {
-        using var screen = new TestScreen();
+        using var screen = new MatchScreen();
         using var worlds = new TestWorlds();
         worlds.Client.EntityManager.AddComponentData(worlds.Client.EntityManager.CreateEntity(), new PlayerDataFromLobby());
         worlds.Update(3);

@@ -9,14 +9,14 @@ public class StartTests
     [Fact]
     public void HostedMatchJoinsPlayerOneAndEndsOnTheEndScreen()
     {
-        using var screen = new TestScreen();
+        using var screen = new MatchScreen();
         World[] before = World.All.ToArray();
         var host = new GameObject("Start Game Manager");
         try
         {
             var startGameManager = host.AddComponent<StartGameManager>();
-            TestScreen.SetField(startGameManager, "_playerLobbyData", new PlayerLobbyData { PlayerAbility = PlayerAbility.PoisonVial });
-            TestScreen.SetField(startGameManager, "_matchLengthSeconds", 2f);
+            MatchScreen.SetField(startGameManager, "_playerLobbyData", new PlayerLobbyData { PlayerAbility = PlayerAbility.PoisonVial });
+            MatchScreen.SetField(startGameManager, "_matchLengthSeconds", 2f);
             PlayerLoop.RunFrame();
             World client = World.DefaultGameObjectInjectionWorld;
             World server = World.All.Single(w => w.IsServer());
