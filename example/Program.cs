@@ -44,7 +44,7 @@ for (int frame = 2; frame <= 14 * 60 && !screen.EndScreen.activeSelf; frame++)
             Console.WriteLine($"[{Time.time,5:F2} s] " + (i < 4 ? $"Player {i + 1} score: {text}" : $"Announcement: {text}"));
         shown[i] = text;
     }
-    if (frame % 60 == 30 && !localPlayer.IsEmpty)
+    if (frame % 30 == 0 && !localPlayer.IsEmpty)
         Console.WriteLine($"[{Time.time,5:F2} s] Player 1 at {(Vector3)localPlayer.GetSingleton<LocalTransform>().Position}");
 }
 

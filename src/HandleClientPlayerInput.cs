@@ -25,11 +25,11 @@ public partial struct HandleClientPlayerInput : ISystem
         Vector3 cameraEuler = cameraRotation.eulerAngles;
         double time = SystemAPI.Time.ElapsedTime;
 
-        foreach (var playerInput in SystemAPI.Query<RefRW<PlayerInput>>().WithAll<GhostOwnerIsLocal>())
+        foreach (var (playerInput, isPlayerGrounded) in SystemAPI.Query<RefRW<PlayerInput>, RefRO<IsPlayerGrounded>>().WithAll<GhostOwnerIsLocal>())
         {
             playerInput.ValueRW.ClientInput = new float2(Input.GetAxis("Horizontal"), Input.GetAxis("Vertical"));
-            // A press, not a hold: MovePlayers jumps whenever this is set within the grounded grace ticks.
-            playerInput.ValueRW.IsJumping = Input.GetButtonDown("Jump");
+            // A press, not a hold, within the grounded grace ticks: only the client knows them, so the server jumps on this alone.
+            playerInput.ValueRW.IsJumping = Input.GetButtonDown("Jump") && isPlayerGrounded.ValueRO.lastGrounded > 0;
             playerInput.ValueRW.ClientCameraRotation = cameraRotation;
             playerInput.ValueRW.ClientCameraRotationEuler = cameraEuler;
             // The player faces where the camera looks, turned about the vertical only.

@@ -20,10 +20,9 @@ public partial struct MovePlayers : ISystem
     [BurstCompile]
     public void OnUpdate(ref SystemState state)
     {
-        foreach (var (playerInput, transform, velocity, knockback, entity) in
+        foreach (var (playerInput, transform, velocity, knockback) in
                  SystemAPI.Query<RefRO<PlayerInput>, RefRW<LocalTransform>, RefRW<PhysicsVelocity>, RefRW<Knockback>>()
-                     .WithAll<Simulate>()
-                     .WithEntityAccess())
+                     .WithAll<Simulate>())
         {
             // Input is relative to where the camera looks, turned about the vertical only.
             quaternion cameraYaw = quaternion.RotateY(math.radians(playerInput.ValueRO.ClientCameraRotationEuler.y));
@@ -32,7 +31,7 @@ public partial struct MovePlayers : ISystem
             float3 linear = velocity.ValueRO.Linear;
             linear.x = move.x;
             linear.z = move.z;
-            if (playerInput.ValueRO.IsJumping && SystemAPI.GetComponent<IsPlayerGrounded>(entity).lastGrounded > 0)
+            if (playerInput.ValueRO.IsJumping)
                 linear.y = JumpStrength;
 
             // The knockback is used up here; from the next tick the input sets the horizontal speed again.

@@ -116,21 +116,20 @@ public class PlayerTests
     public void VerticalMovesAlongTheCameraAndJumpLiftsOnlyAGroundedPlayer()
     {
         using var match = new Match(PlayerAbility.SixShooter);
-        // The client's prediction: the server keeps no grounded state (DetectPlayerGrounded skips it).
-        var ghost = Match.PlayerOf(match.Clients[0], 1);
+        var player = Match.PlayerOf(match.Server, 1);
         Input.SetButton("Jump", true); // falling from the spawn point
-        Match.Frames(1);
-        Assert.True(Match.Get<PhysicsVelocity>(match.Clients[0], ghost).Linear.y < 0f);
+        Match.Frames(2);
+        Assert.True(Match.Get<PhysicsVelocity>(match.Server, player).Linear.y < 0f);
         Input.SetButton("Jump", false);
         Match.Frames(90);
 
         Input.SetButton("Jump", true); // landed
-        Match.Frames(1);
-        Assert.True(Match.Get<PhysicsVelocity>(match.Clients[0], ghost).Linear.y > 5f);
+        Match.Frames(2);
+        Assert.True(Match.Get<PhysicsVelocity>(match.Server, player).Linear.y > 5f);
         Input.SetButton("Jump", false);
+        Match.Frames(60);
 
         match.Look(Vector3.right);
-        var player = Match.PlayerOf(match.Server, 1);
         var start = Match.Position(match.Server, player);
         Input.SetAxis("Vertical", 1f);
         Match.Frames(10);
