@@ -127,7 +127,6 @@ public class PlayerTests
         Match.Frames(2);
         Assert.True(Match.Get<PhysicsVelocity>(match.Server, player).Linear.y > 5f);
         Input.SetButton("Jump", false);
-        Match.Frames(60);
 
         match.Look(Vector3.right);
         var start = Match.Position(match.Server, player);
