@@ -77,13 +77,12 @@ public partial class DetectEruptionRockCollision : SystemBase
             physicsWorldSingleton.OverlapSphere(eruptionRockImpact.ValueRO.Position, eruptionRockData.ValueRO.ImpactRadius,
                 ref distanceHits, new CollisionFilter { BelongsTo = ~0u, CollidesWith = 1u });
 
-            // Knockback adds to the current value rather than replacing it. Two rocks landing on
-            // one player in the same update both read the same old value, so only one strength
-            // survives playback.
+            // Knockback adds to the current value rather than replacing it, and is written at once,
+            // so two rocks landing on one player in the same update both count.
             foreach (DistanceHit distanceHit in distanceHits)
             {
                 //Knockback Player
-                entityCommandBuffer.SetComponent(distanceHit.Entity, new Knockback
+                EntityManager.SetComponentData(distanceHit.Entity, new Knockback
                 {
                     KnockbackValue = SystemAPI.GetComponent<Knockback>(distanceHit.Entity).KnockbackValue + eruptionRockData.ValueRO.KnockbackStrength
                 });
@@ -115,13 +114,10 @@ internal struct EruptionRockCollisionJob : ICollisionEventsJob
 
     public void Execute(CollisionEvent collisionEvent)
     {
-        // Only one side of each event is tagged. If A is a rock, B is not checked, so two
-        // colliding rocks mark only A.
+        // Each side of the event that is a rock is tagged, so two colliding rocks both impact.
         if (MeteorPositions.ContainsKey(collisionEvent.EntityA))
         {
             Ecb.AddComponent(collisionEvent.EntityA, new EruptionRockImpact { Position = MeteorPositions[collisionEvent.EntityA] });
-
-            return;
         }
 
         if (MeteorPositions.ContainsKey(collisionEvent.EntityB))

@@ -44,7 +44,7 @@ public partial class DetectPlayerGrounded : SystemBase
 			Ray rayDown = new Ray
 			{
 				Origin = transform.ValueRO.Position,
-				Direction = -PhysicsWorldContainer.getMidPlayerPhysicsWorld().worldRef.Gravity
+				Direction = PhysicsWorldContainer.getMidPlayerPhysicsWorld().worldRef.Gravity
 			};
 
 			PhysicsCheck.ShootRay(rayDown, out RaycastHit hitResults, distance);

@@ -33,10 +33,10 @@ public partial class OrphanSoulsServerSystem : SystemBase
                             Amount = requestRPC.ValueRO.Amount,
                             Position = requestRPC.ValueRO.Position
                         });
-                        ecb.DestroyEntity(requestEntity);
                         break;
                     }
                 }
+                ecb.DestroyEntity(requestEntity);
             } 
             else
             {
